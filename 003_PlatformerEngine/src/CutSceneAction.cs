@@ -1,0 +1,9 @@
+namespace PlatformerEngine
+{
+    using Microsoft.Xna.Framework;
+    using Microsoft.Xna.Framework.Graphics;
+    using GameLibraries;
+    using Soopah.Xna.Input;
+    using FarseerPhysics.Dynamics;
+    using LevelLibrary;
+}

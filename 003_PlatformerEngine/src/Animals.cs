@@ -6,7 +6,6 @@ using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Factories;
 using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics.Collisions;
-using FarseerGames.FarseerPhysics.Mathematics;
 using GameLibraries;
 
 

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Collisions;
 using FarseerGames.FarseerPhysics.Dynamics;
-using FarseerGames.FarseerPhysics.Mathematics;
 
 namespace PlatformerEngine
 {

@@ -154,7 +154,7 @@ namespace PlatformerEngine
                     m_IsEnemyUnconcious = false;
                     m_CurrentHitPoint = 1;
 
-                    AllowAnimation(m_animationSequence, m_animationTiming, true);
+                    AllowAnimation(m_Sequence, m_SequenceTiming, true);
                 }
                 // The star sits 26 units above the boar's centre and follows it each frame.
                 m_FaintStarPos = m_WorldPosition;

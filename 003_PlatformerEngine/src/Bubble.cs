@@ -42,8 +42,8 @@ namespace PlatformerEngine
 
             m_Player = inPlayer;
 
-            ap = inSequence;
-            aq = inTiming;
+            m_Sequence = inSequence;
+            m_SequenceTiming = inTiming;
             m_CSequence = inCSequence;
             m_CSequenceTiming = inCTiming;
             m_PopInSequence = inPSequence;
@@ -68,8 +68,8 @@ namespace PlatformerEngine
 
             m_Player = inPlayer;
 
-            ap = inSequence;
-            aq = inTiming;
+            m_Sequence = inSequence;
+            m_SequenceTiming = inTiming;
 
             AllowAnimation(inSequence, inTiming, true);
 
@@ -187,7 +187,7 @@ namespace PlatformerEngine
                 // the animation, so the reset happens only once the pop-in has played.
                 if (m_IsPoppingIn && IsAnimationFinished)
                 {
-                    AllowAnimation(ap, aq, true);
+                    AllowAnimation(m_Sequence, m_SequenceTiming, true);
                     // Clearing all three flags together re-arms the bubble; leaving one set would
                     // stall it in a popped state.
                     m_Triggered = false;

@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using GameLibraries;
 
@@ -17,6 +16,8 @@ namespace PlatformerEngine
     {
         protected Texture2D m_ImageBuyGame;
         protected Texture2D m_ImageHighlightUnlockBtn;
+        protected bool m_IsViewFinished;
+        protected bool m_ScreenAccessed;
         protected MenuScreen m_PointerCurrent = MenuScreen.PREVIOUS_SCREEN;
 
         /// <summary>

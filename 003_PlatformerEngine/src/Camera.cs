@@ -1287,7 +1287,7 @@ namespace PlatformerEngine
 				UpdateShake(inGameTime);
 			}
 
-			if (m_CurrentGameMode == GameMode.Edit)
+			if (m_CurrentGameMode == GameMode.EDIT)
 			{
 				UpdateCameraForEditMode(inGameTime);
 				return;

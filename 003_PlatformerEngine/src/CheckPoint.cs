@@ -77,8 +77,8 @@ namespace PlatformerEngine
         {
 
             m_Player = inPlayer;
-            sequence = inSequence;
-            sequenceTiming = inTiming;
+            m_Sequence = inSequence;
+            m_SequenceTiming = inTiming;
             m_ReactionSequence = inRSequence;
             m_ReactionTiming = inRTiming;
             m_ActivatedSequence = inASequence;
@@ -86,7 +86,7 @@ namespace PlatformerEngine
             m_DeActivatedTiming = inDATiming;
             m_DeActivatedSequence = inDASequence;
             m_OBM.IsMultiFrameAnimationForByFourGridSize = true;
-            AllowAnimation(sequence, sequenceTiming, true);
+            AllowAnimation(m_Sequence, m_SequenceTiming, true);
             // Requires an IInputHandler service to be registered with the game; the cast yields
             // null otherwise.
             m_IHandler = (IInputHandler)inGame.Services.GetService(typeof(IInputHandler));
@@ -97,8 +97,8 @@ namespace PlatformerEngine
 
 
             m_Player = inPlayer;
-            sequence = inSequence;
-            sequenceTiming = inTiming;
+            m_Sequence = inSequence;
+            m_SequenceTiming = inTiming;
             m_ReactionSequence = inRSequence;
             m_ReactionTiming = inRTiming;
             m_ActivatedSequence = inASequence;
@@ -106,7 +106,7 @@ namespace PlatformerEngine
             m_DeActivatedTiming = inDATiming;
             m_DeActivatedSequence = inDASequence;
             m_OBM.IsMultiFrameAnimationForByFourGridSize = true;
-            AllowAnimation(sequence, sequenceTiming, true);
+            AllowAnimation(m_Sequence, m_SequenceTiming, true);
             m_IHandler = (IInputHandler)inGame.Services.GetService(typeof(IInputHandler));
         }
 
@@ -122,7 +122,7 @@ namespace PlatformerEngine
             if (m_IsOpen && IsAnimationFinished)
             {
                 AllowAnimation(m_ActivatedSequence, m_ActivatedTiming, true);
-                currentSequence = 0;
+                AnimationIndex = 0;
             }
             return false;
         }

@@ -20,6 +20,9 @@ namespace PlatformerEngine
         /// The current time.
         /// </summary>
         protected double m_CurrentTime = 0.0f;
+        protected bool m_IsCalledUp;
+        protected Texture2D m_Pointer;
+        protected Texture2D m_TextureSelected;
 
         /// <summary>
         /// The pointer current.

@@ -50,8 +50,8 @@ namespace PlatformerEngine
             // with other crumbling blocks.
             m_Geom.CollisionCategories = CollisionCategory.Cat16;
 
-            sequence = inSequence;
-            sequenceTiming = inSequenceTiming;
+            m_Sequence = inSequence;
+            m_SequenceTiming = inSequenceTiming;
             m_Speed = inSpeed;
             m_IsDead = false;
             m_DistanceTravelled = 0;
@@ -68,8 +68,8 @@ namespace PlatformerEngine
             m_Speed = inSpeed;
             m_CurrentDirection = inCurrentDirection;
             m_MaxDecayTime = inMaxDecayTime;
-            sequence = inSequence;
-            sequenceTiming = inSequenceTiming;
+            m_Sequence = inSequence;
+            m_SequenceTiming = inSequenceTiming;
             m_MaxPlaySound = (int)(m_MaxDecayTime / (2.5));
 
         }
@@ -143,7 +143,7 @@ namespace PlatformerEngine
                         // the crumble animation and sound.
                         if (inGeom.CollisionCategories != CollisionCategory.Cat16 && !m_IsDead)
                         {
-                            AllowAnimation(sequence, sequenceTiming, false);
+                            AllowAnimation(m_Sequence, m_SequenceTiming, false);
                             PauseScreen.SoundManager.Play("FX -phase2 rock crumble");
                             m_IsDead = true;
                         }

@@ -1,8 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using LevelLibrary;
-using FarseerGames.FarseerPhysics.Schedulers;
-using FarseerGames.FarseerPhysics.Mathematics;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Collisions;
 using GameLibraries;
@@ -52,8 +50,8 @@ namespace PlatformerEngine
                 inSpriteTextureP1, inSpriteTextureP2)
         {
             m_Player = inPlayer;
-            s_AnimationSequence = inSequence;
-            s_AnimationTiming = inTiming;
+            m_Sequence = inSequence;
+            m_SequenceTiming = inTiming;
 
             m_OriginalPos = inWPosition;
 
@@ -70,8 +68,8 @@ namespace PlatformerEngine
                 inGridLengths, inGridSize, inTexturePosition, inVectorOffset, inSpriteTextureP1, inSpriteTextureP2)
         {
             m_Player = inPlayer;
-            s_AnimationSequence = inSequence;
-            s_AnimationTiming = inTiming;
+            m_Sequence = inSequence;
+            m_SequenceTiming = inTiming;
 
             m_OriginalPos = inWPosition;
 
@@ -152,7 +150,7 @@ namespace PlatformerEngine
 
                         m_IsDelaying = false;
 
-                        AllowAnimation(s_AnimationSequence, s_AnimationTiming,
+                        AllowAnimation(m_Sequence, m_SequenceTiming,
                             false);
                         // This flag is set after AllowAnimation, so it applies to the fall
                         // sequence that was just started.

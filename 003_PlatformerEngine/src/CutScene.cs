@@ -4,7 +4,6 @@ namespace PlatformerEngine
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using GameLibraries;
-    using FarseerPhysics.Dynamics;
     using Microsoft.Xna.Framework.Input;
 
     public enum CutscenePlayerState
@@ -52,6 +51,7 @@ namespace PlatformerEngine
     {
         STOPED = 0,
         PLAYING,
+        PAUSED,
     };
 
     static class CutSceneHelper

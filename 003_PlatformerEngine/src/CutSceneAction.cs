@@ -4,6 +4,5 @@ namespace PlatformerEngine
     using Microsoft.Xna.Framework.Graphics;
     using GameLibraries;
     using Soopah.Xna.Input;
-    using FarseerPhysics.Dynamics;
     using LevelLibrary;
 }

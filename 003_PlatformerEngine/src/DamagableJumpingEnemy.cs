@@ -113,7 +113,7 @@ namespace PlatformerEngine
                     m_CurrentUnconciousTime = 0;
                     m_IsEnemyUnconcious = false;
                     m_CurrentHitPoint = 1;
-                    AllowAnimation(ap, aq, true);
+                    AllowAnimation(m_Sequence, m_SequenceTiming, true);
                 }
 
                 // A stunned enemy caught mid-jump keeps falling under gravity to its starting

@@ -3,11 +3,8 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 using LevelLibrary;
 using FarseerGames.FarseerPhysics;
-using FarseerGames.FarseerPhysics.Mathematics;
 using FarseerGames.FarseerPhysics.Factories;
-using FarseerGames.FarseerPhysics.Dynamics.Joints;
 using FarseerGames.FarseerPhysics.Collisions;
-using SpriteSystem;
 
 namespace PlatformerEngine
 {

@@ -8,7 +8,7 @@ namespace PlatformerEngine
 {
     /// <summary>
     /// Platform that toggles between its resting height and an off-screen height, playing a vanish
-    /// animation before hiding and the sequence in ap/aq after returning.
+    /// animation before hiding and the sequence in m_Sequence/m_SequenceTiming after returning.
     /// </summary>
     class DissapearingObstacle : Obstacles
     {
@@ -35,8 +35,8 @@ namespace PlatformerEngine
             // refresh it so a hidden platform comes back where it was last placed.
             m_OriginalPos = inWPosition;
             m_Geom.CollisionCategories = CollisionCategory.Cat10;
-            ap = inASequence;
-            aq = inATiming;
+            m_Sequence = inASequence;
+            m_SequenceTiming = inATiming;
             m_DissapearingSequence = inDSequence;
             m_DissapearingTiming = inDTiming;
         }
@@ -118,7 +118,7 @@ namespace PlatformerEngine
                         else
                         {
                             m_WorldPosition.Y = m_OriginalPos.Y;
-                            AllowAnimation(ap, aq, false);
+                            AllowAnimation(m_Sequence, m_SequenceTiming, false);
                         }
 
                         // Keeps the sprite manager in step with the new position; without this the

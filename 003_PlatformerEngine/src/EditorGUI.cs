@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -64,7 +63,7 @@ namespace PlatformerEngine
             // Each add mode refreshes m_TextureRect from its helper's current item and prints a
             // label at x=15 with the item name beside it. The name's x is 187 for obstacles and
             // 207 for the others, to fit the label width.
-            if (m_AddMode == AddMode.OBSTACLE)
+            if (m_AddMode == AddMode.OBSTACLES)
             {
                 m_TextureRect.X = (int)(ObstacleHelper.GetObstacleDataGivenIndex().TexturePosition[0, 0].X * 32);
                 m_TextureRect.Y = (int)(ObstacleHelper.GetObstacleDataGivenIndex().TexturePosition[0, 0].Y * 32);

@@ -35,10 +35,10 @@ namespace PlatformerEngine
             m_Geom.CollisionCategories = CollisionCategory.Cat24;
             m_Speed = inSpeed;
             m_OriginalPos = inWPosition;
-            m_AnimationSequence = inAnimationSequence;
-            m_AnimationTiming = inAnimationTiming;
+            m_Sequence = inAnimationSequence;
+            m_SequenceTiming = inAnimationTiming;
             m_CurrentDirection = inDirection;
-            AllowAnimation(m_AnimationSequence, m_AnimationTiming, true);
+            AllowAnimation(m_Sequence, m_SequenceTiming, true);
         }
 
         public override void Trigger()
@@ -309,7 +309,7 @@ namespace PlatformerEngine
                     m_CurrentUnconciousTime = 0;
                     m_IsEnemyUnconcious = false;
                     m_CurrentHitPoint = 1;
-                    AllowAnimation(m_AnimationSequence, m_AnimationTiming, true);
+                    AllowAnimation(m_Sequence, m_SequenceTiming, true);
                 }
 
                 m_FaintStarPos = m_WorldPosition;

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Input;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Collisions;
 using FarseerGames.FarseerPhysics.Factories;
-using FarseerGames.FarseerPhysics.Mathematics;
 
 namespace PlatformerEngine
 {

@@ -93,14 +93,14 @@ namespace PlatformerEngine
             // the rope drops into place only once triggered.
             MoveTemp(new Vector2(0, -m_Y));
             #region new settings and what not
-            ap = inSequence;
-            aq = inTiming;
-            AllowAnimation(ap, aq, true);
+            m_Sequence = inSequence;
+            m_SequenceTiming = inTiming;
+            AllowAnimation(m_Sequence, m_SequenceTiming, true);
             // A one-frame loop of the first animation frame, shown after a player touches the rope
             // so the rope stops animating. Needs inSequence and inTiming to hold at least one
             // entry each.
-            m_StopSequence = new Vector2[] { ap[0] };
-            m_StopTiming = new int[] { aq[0] };
+            m_StopSequence = new Vector2[] { m_Sequence[0] };
+            m_StopTiming = new int[] { m_SequenceTiming[0] };
 
             #endregion
         }
@@ -117,13 +117,13 @@ namespace PlatformerEngine
             m_Player = inPlayer;
             m_Speed = inSpeed;
             m_OBM.DepthLevel = 0.5f;
-            ap = inSequence;
-            aq = inTiming;
-            AllowAnimation(ap, aq, true);
+            m_Sequence = inSequence;
+            m_SequenceTiming = inTiming;
+            AllowAnimation(m_Sequence, m_SequenceTiming, true);
             m_Y = inY;
             // Same still frame as the other constructor, listed twice here.
-            m_StopSequence = new Vector2[] { ap[0], ap[0] };
-            m_StopTiming = new int[] { aq[0], aq[0] };
+            m_StopSequence = new Vector2[] { m_Sequence[0], m_Sequence[0] };
+            m_StopTiming = new int[] { m_SequenceTiming[0], m_SequenceTiming[0] };
             MoveTemp(new Vector2(0, -m_Y));
         }
 

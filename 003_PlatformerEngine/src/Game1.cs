@@ -3,7 +3,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -63,9 +62,9 @@ namespace PlatformerEngine
             LeaderboardHelper.InitLeaderboard();
 
             // if settings to be DirectX and XNA 3.1
-            if (SteamUtils.steamSucess)
+            if (SteamUtils.steamSucess && OperatingSystem.IsWindows())
             {
-                // Only when Steam started: writes a DWORD value of 1 under the current user's
+                // Only when Steam started, on Windows: writes a DWORD value of 1 under the current user's
                 // registry key for each name.
                 WriteRegistryDWord("XNA 3.1");
                 WriteRegistryDWord("DirectX");
@@ -107,11 +106,9 @@ namespace PlatformerEngine
 
 
             // use point filtering
-            graphics.GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Point;
             // Nearest-neighbour sampling on stage 0 keeps scaled pixel art sharp instead of
             // blurred.
-            graphics.GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Point;
-            graphics.GraphicsDevice.SamplerStates[0].MipFilter = TextureFilter.Point;
+            graphics.GraphicsDevice.SamplerStates[0] = SamplerState.PointClamp;
 
 
 		}
@@ -240,8 +237,8 @@ namespace PlatformerEngine
         {
             // Game stays in running state, even if task manager is not active...
             // so this should be good
-            timer += gameTime.ElapsedRealTime;
-            // Real elapsed time drives the refresh, and the counter restarts after each download,
+            timer += gameTime.ElapsedGameTime;
+            // Elapsed game time drives the refresh, and the counter restarts after each download,
             // so it fires about every 40 s.
             if (timer.TotalSeconds > 40)
             {

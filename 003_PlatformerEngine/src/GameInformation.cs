@@ -1,17 +1,10 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using GameLibrary.Dependency;
-using GameLibrary.Input;
-using PlatformerEngine.LevelHandeling;
-using GameLibrary;
 using Microsoft.Xna.Framework.Audio;
-using PlatformerEngine.ScoreHandeling;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework.Storage;
-using PlatformerEngine.SaveSystem;
 using Soopah.Xna.Input;
-using GameLibrary.GameObjects.LoadScreens;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework.Content;
@@ -44,12 +37,6 @@ namespace PlatformerEngine
         FIRSTUP,
         SECONDUP,
         SECOND
-    }
-    enum CutsceneState
-    {
-        PAUSED,
-        STOPED,
-        PLAYING
     }
     public enum DIRECTION
     {

@@ -284,8 +284,8 @@ namespace PlatformerEngine
             // full size or rotated for shake.
             PresentationParameters pp = m_Game.GraphicsDevice.PresentationParameters;
             m_RenderTarget = new RenderTarget2D(m_Game.GraphicsDevice,
-              pp.BackBufferWidth, pp.BackBufferHeight, 1,
-              m_Game.GraphicsDevice.DisplayMode.Format);
+              pp.BackBufferWidth, pp.BackBufferHeight, false,
+              m_Game.GraphicsDevice.DisplayMode.Format, DepthFormat.None);
 
             // The shake rectangle is positioned at the screen centre because the shaken scene is
             // drawn with its origin at half the rectangle size, so it rotates about the middle;
@@ -535,7 +535,7 @@ namespace PlatformerEngine
             m_Game.GraphicsDevice.Clear(Color.Black);
 
             m_SpriteBatch.Begin();
-            m_Game.GraphicsDevice.SetRenderTarget(0, m_RenderTarget);
+            m_Game.GraphicsDevice.SetRenderTarget(m_RenderTarget);
             m_TerrainSection.DrawBackground(m_SpriteBatch, gameTime);
             // TerrainSection.Draw returning true marks the level as finished; the flag is returned
             // at the end of Draw.
@@ -562,8 +562,8 @@ namespace PlatformerEngine
             {
                 m_SpriteBatch.End(); // end this spritebatch's session, as at this point there is nothing left to be drawn.
                 // Grabbing the world texture out of the render target
-                m_Game.GraphicsDevice.SetRenderTarget(0, null);
-                m_SceneTexture = m_RenderTarget.GetTexture();
+                m_Game.GraphicsDevice.SetRenderTarget(null);
+                m_SceneTexture = m_RenderTarget;
             }
 
             else
@@ -589,14 +589,14 @@ namespace PlatformerEngine
                 m_MiniGameManager.Draw(m_SpriteBatch);
                 m_SpriteBatch.End(); // end this spritebatch's session, as at this point there is nothing left to be drawn.
                 // Grabbing the world texture out of the render target
-                m_Game.GraphicsDevice.SetRenderTarget(0, null);
-                m_SceneTexture = m_RenderTarget.GetTexture();
+                m_Game.GraphicsDevice.SetRenderTarget(null);
+                m_SceneTexture = m_RenderTarget;
 
                 // And drawing to the backbuffer
                 m_Game.GraphicsDevice.Clear(Color.Black);
                 // The scene texture is drawn through the screen-size scale matrix, which fits it
                 // to the chosen resolution.
-                m_SpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, SelectSizeScreen.MatrixScale);
+                m_SpriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, SamplerState.PointClamp, null, null, null, SelectSizeScreen.MatrixScale);
                 
                 m_SpriteBatch.Draw(m_SceneTexture, Vector2.Zero, Color.White);
                 
@@ -607,7 +607,7 @@ namespace PlatformerEngine
             {
                 // Clears the back buffer so the edges uncovered by the rotated scene show black.
                 m_Game.GraphicsDevice.Clear(ClearOptions.DepthBuffer | ClearOptions.Target, Color.Black, 1.0f, 0);
-                m_SpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, SelectSizeScreen.MatrixScale);
+                m_SpriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, SamplerState.PointClamp, null, null, null, SelectSizeScreen.MatrixScale);
 
                 // Rotation is given in degrees and converted; the origin at half the rectangle
                 // size makes the scene turn around the screen centre.

@@ -2,7 +2,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -266,7 +265,7 @@ namespace PlatformerEngine
                     if (m_Camera.CurrentAscendingState == ASCENDINGSTATE.START)
                     {
                         //give randomizer in game time depending on the result of the mini game
-                        if (m_MiniGameManager.CurrentMiniGameResult == MINIGAMERESULT.GREAT)
+                        if (m_MiniGameManager.CurrentMiniGameResult == MINIGAMERESULT.VERYGOOD)
                         {
                             // Bonus time and lava speed by result: GREAT gives +15000 at 0.02,
                             // GOOD gives +10000 at 0.03, BAD gives +0 at 0.04. Any other result
@@ -337,7 +336,7 @@ namespace PlatformerEngine
                         //hide pressbpopup
                         m_NewPressBPopUp.SetShow(false);
 
-                        if (m_MiniGameManager.CurrentMiniGameResult == MINIGAMERESULT.GREAT)
+                        if (m_MiniGameManager.CurrentMiniGameResult == MINIGAMERESULT.VERYGOOD)
                         {
                             m_Camera.Player.VictoryPose();
                             m_Camera.PlayerTwo.VictoryPose();
@@ -359,7 +358,7 @@ namespace PlatformerEngine
                         m_Camera.Player.SetGamePause(false);
 
                         //change the player state
-                        if (m_MiniGameManager.CurrentMiniGameResult == MINIGAMERESULT.GREAT)
+                        if (m_MiniGameManager.CurrentMiniGameResult == MINIGAMERESULT.VERYGOOD)
                         {
                             // In single-player, every result plays VictoryPose. Only two-player
                             // picks a different pose for each result.

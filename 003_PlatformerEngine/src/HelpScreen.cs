@@ -9,6 +9,9 @@ namespace PlatformerEngine
     public class HelpScreen : MenuPage
     {
         protected Vector2 m_PointerPosition;
+        protected bool m_IsDone;
+        protected Texture2D m_pointer;
+        protected Texture2D m_helpScreen;
         protected MenuScreen m_PointerCurrent = MenuScreen.PREVIOUS_SCREEN;
 
         public HelpScreen(Texture2D inBackground, Game inGame, MenuPage inParent, ref SpriteBatch inSpriteBatch, ref MenuScreen inMenuScreen, ref Texture2D inPointer)

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
-using FarseerGames.FarseerPhysics.Mathematics;
 
 namespace PlatformerEngine
 {

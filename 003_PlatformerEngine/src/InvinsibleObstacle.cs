@@ -42,11 +42,11 @@ namespace PlatformerEngine
             // Holds a reference to the passed player object; a later change to the caller's ref
             // variable does not update it.
             m_Player = inPlayer;
-            ap = inSequence;
-            aq = inSequenceTiming;
-            // The sequence and timing arrays are stored in ap and aq before animation is enabled,
+            m_Sequence = inSequence;
+            m_SequenceTiming = inSequenceTiming;
+            // The sequence and timing arrays are stored in m_Sequence and m_SequenceTiming before animation is enabled,
             // and are expected to pair up entry for entry.
-            AllowAnimation(ap, aq, true);
+            AllowAnimation(m_Sequence, m_SequenceTiming, true);
         }
         /// <summary>
         /// Same as the first constructor, but also passes a drawing offset to the base.
@@ -55,9 +55,9 @@ namespace PlatformerEngine
             : base(inGame, ref inCamera, inWPosition, inWRectangle, ref inPhysicsSimulator, inGridLengths, inGridSize, inTexturePosition, inOffset, inSpriteTextureP1, inSpriteTextureP2)
         {
             m_Player = inPlayer;
-            ap = inSequence;
-            aq = inSequenceTiming;
-            AllowAnimation(ap, aq, true);
+            m_Sequence = inSequence;
+            m_SequenceTiming = inSequenceTiming;
+            AllowAnimation(m_Sequence, m_SequenceTiming, true);
         }
     }
 }

@@ -92,8 +92,8 @@ namespace PlatformerEngine
             // refresh it, or the landing snaps back to the old Y.
             m_OriginalPos = inWPosition;
 
-            ap = inAnimationSequence;
-            aq = inAnimationTiming;
+            m_Sequence = inAnimationSequence;
+            m_SequenceTiming = inAnimationTiming;
 
             m_FallSequence = inFAnimationSequence;
             m_FallSequenceTiming = inFAnimationTiming;
@@ -102,7 +102,7 @@ namespace PlatformerEngine
             m_JumpSequenceTiming = inJAnimationTiming;
 
             // The idle animation loops. The jump and fall animations are switched in by Update.
-            AllowAnimation(ap, aq, true);
+            AllowAnimation(m_Sequence, m_SequenceTiming, true);
             m_MaxIdleTime = inMaxIdleTime;
         }
         
@@ -253,7 +253,7 @@ namespace PlatformerEngine
                         m_CurrentOffset.Y = 0;
                         m_OBM.SetPosition(m_WorldPosition); 
                         m_CurrentJumpState = ENEMYJUMPSTATE.IDLE;
-                        AllowAnimation(ap, aq, true);
+                        AllowAnimation(m_Sequence, m_SequenceTiming, true);
                     }
 
 

@@ -22,11 +22,11 @@ namespace PlatformerEngine
             // Category 2 marks lava for collision filtering.
             this.m_Geom.CollisionCategories = CollisionCategory.Cat2;
 
-			sequence = inSequence;
-			sequenceTiming = inSequenceTiming;
+			m_Sequence = inSequence;
+			m_SequenceTiming = inSequenceTiming;
 
 			// The lava animation loops for as long as the lava exists.
-			AllowAnimation(sequence, sequenceTiming, true);
+			AllowAnimation(m_Sequence, m_SequenceTiming, true);
             
         }
 
@@ -41,10 +41,10 @@ namespace PlatformerEngine
         {
             this.m_Geom.CollisionCategories = CollisionCategory.Cat2;
 
-			sequence = inSequence;
-			sequenceTiming = inSequenceTiming;
+			m_Sequence = inSequence;
+			m_SequenceTiming = inSequenceTiming;
 
-			AllowAnimation(sequence, sequenceTiming, true);
+			AllowAnimation(m_Sequence, m_SequenceTiming, true);
             
         }
 

@@ -535,7 +535,7 @@ namespace PlatformerEngine {
                 } else { 
                     m_OBM = new ObstacleBlockManager(ref m_SpriteSheetTextureP1, ref m_SpriteSheetTextureP2,
                         m_GridSize, m_GridLengths, ref m_Camera, m_RenderPosition, m_SpriteSheetTextureIndex,
-                        m_AnimatedTextureIndexes, m_AnimTimings, m_IsRepeated);
+                        m_Sequence, m_SequenceTiming, m_IsRepeated);
                 }
             } else {
                 if (!m_IsAnimated) {
@@ -544,14 +544,14 @@ namespace PlatformerEngine {
                 } else {
                     m_OBM = new ObstacleBlockManager(ref m_SpriteSheetTextureP1, ref m_SpriteSheetTextureP2,
                         m_GridSize, m_GridLengths, ref m_Camera, m_RenderPosition, m_SpriteSheetTextureIndexArray,
-                        m_AnimatedTextureIndexes, m_AnimTimings, m_IsRepeated);
+                        m_Sequence, m_SequenceTiming, m_IsRepeated);
                 }
             }
 
             // Animation is turned on for every animated layer whichever constructor shape was
             // used.
             if (m_IsAnimated) {
-                m_OBM.AllowAnimation(m_AnimatedTextureIndexes, m_AnimTimings, true);
+                m_OBM.AllowAnimation(m_Sequence, m_SequenceTiming, true);
             }
 
             // Visibility is computed only here. Moves and resizes do not recompute it in this

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -24,6 +23,8 @@ namespace PlatformerEngine
     protected SpriteFont m_ScoreFont;
     protected SpriteFont m_NameFont;
     protected Texture2D m_MenuTextureTwo;
+    protected bool m_MenuExiting;
+    protected bool m_MenuExitTransition;
 
     private Color nameColor;
 

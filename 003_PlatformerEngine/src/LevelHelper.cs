@@ -20,7 +20,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Storage;
 using LevelLibrary;
 using EasyStorage;
-using Soopah;
 #endregion
 
 namespace PlatformerEngine

@@ -15,6 +15,7 @@ namespace PlatformerEngine
     class LevelSelectScreen : MenuPage
     {
         protected SpriteFont m_Font;
+        protected bool m_ShouldGoBack;
 
         private LEVELSELECTOPTIONS m_CurrentLevelSelectionOption;
         protected LevelInformation m_CurrentLevelInformation;

@@ -16,6 +16,7 @@ namespace PlatformerEngine
     {
         //Create Fonts
         protected SpriteFont m_Font;
+        protected bool m_DrawMenu;
 
         //The widths 
         protected Rectangle m_ImageWorldRect;

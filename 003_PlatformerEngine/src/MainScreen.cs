@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Soopah.Xna;
 using LevelLibrary;
 
 namespace PlatformerEngine
@@ -219,11 +218,11 @@ namespace PlatformerEngine
             // appears in the trial list.
             if (TrialHelper.isTrial)
             {
-                this.m_Texture = inGame.Content.Load<Texture2D>("menu_BGtrial");
+                this.m_BackgroundTexture = inGame.Content.Load<Texture2D>("menu_BGtrial");
             }
             else
             {
-                this.m_Texture = inGame.Content.Load<Texture2D>("menu_BGLeaderboard");
+                this.m_BackgroundTexture = inGame.Content.Load<Texture2D>("menu_BGLeaderboard");
             }
 
             m_PointerTexture = inGame.Content.Load<Texture2D>("menu_highlight");
@@ -804,7 +803,7 @@ namespace PlatformerEngine
             }
             else
             {
-                m_SpriteBatch.Draw(this.m_Texture, new Rectangle(0, 0, 1280, 720), Color.White);
+                m_SpriteBatch.Draw(this.m_BackgroundTexture, new Rectangle(0, 0, 1280, 720), Color.White);
                 // While the slot screen is open only the slot strip is drawn. Otherwise the row
                 // highlight comes from part 1, or from part 2 when the slot row (index 0) is
                 // selected.

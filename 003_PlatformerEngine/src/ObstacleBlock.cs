@@ -2,14 +2,11 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 
-using FarseerGames.FarseerPhysics.Interfaces;
 using FarseerGames.FarseerPhysics.Collisions;
 using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Factories;
-using FarseerGames.FarseerPhysics.Mathematics;
 
-using Soopah.Xna;
 namespace PlatformerEngine
 {
     /// <summary>

@@ -7,16 +7,9 @@ namespace PlatformerEngine
     using Microsoft.Xna.Framework.Graphics;
     using Soopah.Xna.Input;
     using Microsoft.Xna.Framework.Audio;
-    using FarseerPhysics.Collision;
-    using FarseerPhysics.Common;
-    using FarseerPhysics.Collision.Shapes;
-    using FarseerPhysics.Dynamics;
-    using FarseerPhysics.Dynamics.Contacts;
-    using FarseerPhysics.Factories;
 
 
     using LevelLibrary;
-    using FarseerPhysics.Common.Decomposition;
 
 
     // A very specific class, only one purpose in mind.. but still kept static so that 

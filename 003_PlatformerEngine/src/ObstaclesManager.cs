@@ -6,8 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Collisions;
-using FarseerGames.FarseerPhysics.SpatialPartitions;
-using FarseerGames.FarseerPhysics.Mathematics;
 using FarseerGames.FarseerPhysics.Factories;
 using LevelLibrary;
 using Microsoft.Xna.Framework.Input;
@@ -3822,7 +3820,7 @@ namespace PlatformerEngine
                 o.SetGameMode(ref m_GameMode);
             }
 
-            if (inGameMode == GameMode.EDITMODE)
+            if (inGameMode == GameMode.EDIT)
             {
                 UnactivateAllObstacles();
             }
@@ -4537,7 +4535,7 @@ namespace PlatformerEngine
             ClearCollectibles();
             bool endGame = false;
 
-            if (m_GameMode == GameMode.EDITMODE)
+            if (m_GameMode == GameMode.EDIT)
             {
                 HandleMouseInput();
             }

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using FarseerGames.FarseerPhysics;
-using FarseerGames.FarseerPhysics.Mathematics;
 using FarseerGames.FarseerPhysics.Dynamics;
-using FarseerGames.FarseerPhysics.Interfaces;
 using FarseerGames.FarseerPhysics.Collisions;
 using FarseerGames.FarseerPhysics.Factories;
 using System.Linq;
@@ -14,7 +12,6 @@ using Microsoft.Xna.Framework.Content;
 using GameLibraries;
 using Soopah.Xna.Input;
 using LevelLibrary;
-using resx = EndsAndBeginnings.Resources;
 #endregion
 
 namespace PlatformerEngine
@@ -38,7 +35,7 @@ namespace PlatformerEngine
             timeElapsed = (float)inGameTime.ElapsedGameTime.TotalSeconds;
             #endregion
 
-            if (m_CurrentGameMode != GameMode.Editor)
+            if (m_CurrentGameMode != GameMode.EDIT)
             {
 
                 #region Player One Update

@@ -226,37 +226,6 @@ namespace PlatformerEngine
         {
             playerHealth = inValue;
         }
-        public enum PlayerState
-        {
-            idle,
-            walk,
-            run,
-            jump,
-            wallJump,
-            wallJumpJump,
-            balloon,
-            climb,
-            pull,
-            grab,
-            openlock,
-            finishgrab,
-            assistledge,
-            bigassistledge,
-            roll,
-            victory,
-            nice,
-            doh,
-            faintstart,
-            faint,
-            respawn,
-            death,
-            deathend,
-            door,
-            doorspawn,
-            electrocute, 
-            electrocutestart,
-            electrocutestop
-        }
         /// <summary>
         /// This only applies fall damage when the player is idle. Every respawn path sets the state
         /// to respawn or balloon before calling it, so on respawn the else branch runs and both

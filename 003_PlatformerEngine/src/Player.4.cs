@@ -9,17 +9,9 @@ using Microsoft.Xna.Framework.Input;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Collisions;
 using FarseerGames.FarseerPhysics.Dynamics;
-using FarseerGames.FarseerPhysics.Dynamics.Springs;
-using FarseerGames.FarseerPhysics.Dynamics.Joints;
 using FarseerGames.FarseerPhysics.Factories;
-using FarseerGames.FarseerPhysics.Mathematics;
-using GameLibraries.Objects;
-using GameLibraries.Jumps;
-using GameLibraries.Particles;
-using GameLibraries.Ropes;
 using GameLibraries;
 using LevelLibrary;
-using GameLibraries.Particles.ParticleClasses;
 #endregion
 
 namespace PlatformerEngine
@@ -1279,7 +1271,7 @@ namespace PlatformerEngine
                             #region CheckCollisionWithRope
                             // Ropes are "Cat6" or "Cat7". A grab snaps the body's X to the rope's
                             // body position, because adding half the width and then subtracting
-                            // the difference leaves exactly whipEnd.X.
+                            // the difference leaves exactly ropePosition.X.
                             if (geomList.ElementAt(i).Collide(m_WorldPosition))
                             {
                                 if (geomList.ElementAt(i).CollisionCategories.ToString() == "Cat6" || geomList.ElementAt(i).CollisionCategories.ToString() == "Cat7")
@@ -1287,7 +1279,7 @@ namespace PlatformerEngine
                                     if (!playerIsClimbing)
                                     {
                                         ropeGeom = geomList.ElementAt(i);
-                                        whipEnd = geomList.ElementAt(i).Body.Position;
+                                        ropePosition = geomList.ElementAt(i).Body.Position;
                                         climbObject = true;
                                         playerShiftRope = false;
                                         if (RopeRingLedgeGrab(input))
@@ -1298,7 +1290,7 @@ namespace PlatformerEngine
                                             if (!playerShiftRope)
                                             {
                                                 m_WorldPosition = new Vector2(_rectangleOrigin.X + m_WorldPosition.X, m_WorldPosition.Y);
-                                                m_WorldPosition -= new Vector2(m_WorldPosition.X - whipEnd.X, 0);
+                                                m_WorldPosition -= new Vector2(m_WorldPosition.X - ropePosition.X, 0);
                                             }
                                             playerShiftRope = true;
                                             ChangeState(PlayerState.climb);
@@ -1316,7 +1308,7 @@ namespace PlatformerEngine
                                     if (playerIsClimbing == playerIsClimbing)
                                     {
                                         ropeGeom = geomList.ElementAt(i);
-                                        whipEnd = geomList.ElementAt(i).Body.Position;
+                                        ropePosition = geomList.ElementAt(i).Body.Position;
                                         climbObject = true;
                                         playerShiftRope = false;
                                         if (RopeRingLedgeGrab(input))
@@ -1327,7 +1319,7 @@ namespace PlatformerEngine
                                             if (!playerShiftRope)
                                             {
                                                 m_WorldPosition = new Vector2(_rectangleOrigin.X + m_WorldPosition.X, m_WorldPosition.Y);
-                                                m_WorldPosition -= new Vector2(m_WorldPosition.X - whipEnd.X, 0);
+                                                m_WorldPosition -= new Vector2(m_WorldPosition.X - ropePosition.X, 0);
                                             }
                                             playerShiftRope = true;
                                             ChangeState(PlayerState.climb);
@@ -1403,7 +1395,7 @@ namespace PlatformerEngine
                                         break;
                                     }
                                     ropeGeom = inRopeList.ElementAt(geom);
-                                    whipEnd = inRopeList.ElementAt(geom).Body.Position;
+                                    ropePosition = inRopeList.ElementAt(geom).Body.Position;
                                     climbObject = true;
                                     playerShiftRope = false;
                                     if (RopeRingLedgeGrab(input))
@@ -1414,7 +1406,7 @@ namespace PlatformerEngine
                                         if (!playerShiftRope)
                                         {
                                             m_WorldPosition = new Vector2(_rectangleOrigin.X + m_WorldPosition.X, m_WorldPosition.Y);
-                                            m_WorldPosition -= new Vector2(m_WorldPosition.X - whipEnd.X, 0);
+                                            m_WorldPosition -= new Vector2(m_WorldPosition.X - ropePosition.X, 0);
                                         }
                                         playerShiftRope = true;
                                         ChangeState(PlayerState.climb);
@@ -1663,7 +1655,7 @@ namespace PlatformerEngine
                                     if (!playerIsClimbing)
                                     {
                                         ropeGeom = geomList.ElementAt(i);
-                                        whipEnd = geomList.ElementAt(i).Body.Position;
+                                        ropePosition = geomList.ElementAt(i).Body.Position;
                                         climbObject = true;
                                         playerShiftRope = false;
                                         if (RopeRingLedgeGrab(input))
@@ -1674,7 +1666,7 @@ namespace PlatformerEngine
                                             if (!playerShiftRope)
                                             {
                                                 m_WorldPosition = new Vector2(_rectangleOrigin.X + m_WorldPosition.X, m_WorldPosition.Y);
-                                                m_WorldPosition -= new Vector2(m_WorldPosition.X - whipEnd.X, 0);
+                                                m_WorldPosition -= new Vector2(m_WorldPosition.X - ropePosition.X, 0);
                                             }
                                             playerShiftRope = true;
                                             ChangeState(PlayerState.climb);
@@ -1690,7 +1682,7 @@ namespace PlatformerEngine
                                     if (playerIsClimbing == playerIsClimbing)
                                     {
                                         ropeGeom = geomList.ElementAt(i);
-                                        whipEnd = geomList.ElementAt(i).Body.Position;
+                                        ropePosition = geomList.ElementAt(i).Body.Position;
                                         climbObject = true;
                                         playerShiftRope = false;
                                         if (RopeRingLedgeGrab(input))
@@ -1701,7 +1693,7 @@ namespace PlatformerEngine
                                             if (!playerShiftRope)
                                             {
                                                 m_WorldPosition = new Vector2(_rectangleOrigin.X + m_WorldPosition.X, m_WorldPosition.Y);
-                                                m_WorldPosition -= new Vector2(m_WorldPosition.X - whipEnd.X, 0);
+                                                m_WorldPosition -= new Vector2(m_WorldPosition.X - ropePosition.X, 0);
                                             }
                                             playerShiftRope = true;
                                             ChangeState(PlayerState.climb);
@@ -1772,7 +1764,7 @@ namespace PlatformerEngine
                                         break;
                                     }
                                     ropeGeom = inRopeList.ElementAt(geom);
-                                    whipEnd = inRopeList.ElementAt(geom).Body.Position;
+                                    ropePosition = inRopeList.ElementAt(geom).Body.Position;
                                     climbObject = true;
                                     playerShiftRope = false;
                                     if (RopeRingLedgeGrab(input))
@@ -1783,7 +1775,7 @@ namespace PlatformerEngine
                                         if (!playerShiftRope)
                                         {
                                             m_WorldPosition = new Vector2(_rectangleOrigin.X + m_WorldPosition.X, m_WorldPosition.Y);
-                                            m_WorldPosition -= new Vector2(m_WorldPosition.X - whipEnd.X, 0);
+                                            m_WorldPosition -= new Vector2(m_WorldPosition.X - ropePosition.X, 0);
                                         }
                                         playerShiftRope = true;
                                         ChangeState(PlayerState.climb);

@@ -10,8 +10,6 @@ using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Collisions;
 using FarseerGames.FarseerPhysics.Factories;
 using FarseerGames.FarseerPhysics.Dynamics;
-using GameStateManagement;
-using Soopah.Input;
 namespace PlatformerEngine
 {
     public partial class Player : ScreenObject

@@ -56,6 +56,14 @@ namespace PlatformerEngine
             openlock,
             doublejump,
             wallJumpJump,
+            wallJump,
+            grab,
+            bigassistledge,
+            faint,
+            deathend,
+            electrocute,
+            electrocutestart,
+            electrocutestop
         }
 
         enum PlayerValue

@@ -293,14 +293,14 @@ namespace PlatformerEngine
 
                        m_IsVisible = m_Camera.IsObjectRenderable(m_WorldRectangle);
 
-                       // On contact with any listed geom, vertical direction steps IDLE→DOWN→UP.
+                       // On contact with any listed geom, vertical direction steps UP→DOWN→UP.
                        // Horizontal direction flips between LEFT and RIGHT together with the
                        // sprite mirroring.
                        foreach (Geom geom in inGeoms)
                        {
                            if (m_Geom.Collide(geom))
                            {
-                               if (m_CurrentDirection == DIRECTION.IDLE)
+                               if (m_CurrentDirection == DIRECTION.UP)
                                {
                                    m_CurrentDirection = DIRECTION.DOWN;
                                }
@@ -343,7 +343,7 @@ namespace PlatformerEngine
                     {
                         if (m_Camera.PlayerTwo.GetPlayerFalling())
                         {
-                            AllowAnimation(m_OpeningSequence, m_OpeningTiming, false);
+                            AllowAnimation(m_Sequence, m_SequenceTiming, false);
                             m_FaintStarSprite.AllowAnimation(m_FaintOpeningSequence, m_FaintOpeningTiming, false);
 
                             m_CurrentHitPoint--;
@@ -371,7 +371,7 @@ namespace PlatformerEngine
                     }
                     else
                     {
-                        AllowAnimation(m_OpeningSequence, m_OpeningTiming, false);
+                        AllowAnimation(m_Sequence, m_SequenceTiming, false);
                         m_FaintStarSprite.AllowAnimation(m_FaintOpeningSequence, m_FaintOpeningTiming, false);
 
                         m_CurrentHitPoint--;
@@ -401,7 +401,7 @@ namespace PlatformerEngine
                     // points reach zero. The two-player branches force it on every stomp.
                     if (geom2 == m_Camera.Player.Geom)
                     {
-                        AllowAnimation(m_OpeningSequence, m_OpeningTiming, false);
+                        AllowAnimation(m_Sequence, m_SequenceTiming, false);
                         m_FaintStarSprite.AllowAnimation(m_FaintOpeningSequence, m_FaintOpeningTiming, false);
 
                         m_CurrentHitPoint--;

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using FarseerGames;
 using Microsoft.Xna.Framework;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Factories;
 using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics.Collisions;
-using FarseerGames.FarseerPhysics.Dynamics.Joints;
 using Microsoft.Xna.Framework.Graphics;
 using GameLibraries;
 

@@ -7,7 +7,6 @@ using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Factories;
 using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics.Collisions;
-using FarseerGames.FarseerPhysics.Mathematics;
 using GameLibraries;
 
 namespace PlatformerEngine

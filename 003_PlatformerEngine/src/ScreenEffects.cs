@@ -82,7 +82,7 @@ namespace PlatformerEngine
         public static Texture2D CreateTexture(int width, int height, Game inGame)
         {
             // Create the texture
-            Texture2D NewTex = new Texture2D(inGame.GraphicsDevice, width, height, 1, TextureUsage.None, SurfaceFormat.Color);
+            Texture2D NewTex = new Texture2D(inGame.GraphicsDevice, width, height, false, SurfaceFormat.Color);
 
             //Just create an array with a specific color (white here to be able to color the texture)
             int noOfElements = width * height;
@@ -107,7 +107,7 @@ namespace PlatformerEngine
         public static Texture2D CreateTexture(int width, int height, Game inGame, Color inColor)
         {
             // Create the texture
-            Texture2D NewTex = new Texture2D(inGame.GraphicsDevice, width, height, 1, TextureUsage.None, SurfaceFormat.Color);
+            Texture2D NewTex = new Texture2D(inGame.GraphicsDevice, width, height, false, SurfaceFormat.Color);
 
             //Just create an array with the given color
             int noOfElements = width * height;

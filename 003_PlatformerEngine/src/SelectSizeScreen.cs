@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using GameLibraries;
 
@@ -165,7 +164,7 @@ namespace PlatformerEngine
 
         public static bool Draw(GameTime gameTime, ref SpriteBatch inSpriteBatch)
         {
-            inSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.FrontToBack, SaveStateMode.None, MatrixScale);
+            inSpriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.NonPremultiplied, SamplerState.PointClamp, null, null, null, MatrixScale);
             inSpriteBatch.Draw(m_Background, new Rectangle(0, 0, 1280, 720), Color.White);
             inSpriteBatch.End();
 

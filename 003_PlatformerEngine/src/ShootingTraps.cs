@@ -97,8 +97,8 @@ namespace PlatformerEngine
 
             m_Player = inPlayer;
 
-			sequence = inSequence;
-			sequenceTiming = inSequenceTiming;
+			m_Sequence = inSequence;
+			m_SequenceTiming = inSequenceTiming;
 
             //from the initial direction, rotate the spin accordingly
             switch (m_CurrentDirection)
@@ -294,7 +294,7 @@ namespace PlatformerEngine
                 if (m_IsTriggered && m_GameMode == GameMode.PLAY)
                 {
                     // Plays the firing animation once, without looping, along with the shot.
-                    AllowAnimation(this.sequence, this.sequenceTiming, false);
+                    AllowAnimation(this.m_Sequence, this.m_SequenceTiming, false);
                     Shoot();
                 }
             }

@@ -186,7 +186,7 @@ namespace PlatformerEngine
                     m_CurrentUnconciousTime = 0;
                     m_IsEnemyUnconcious = false;                   
                     m_CurrentHitPoint = 1;
-                    AllowAnimation(ap, aq, false);
+                    AllowAnimation(m_Sequence, m_SequenceTiming, false);
                 }
 
                 // A skull knocked out in the air keeps its current speed. If it was still rising
@@ -324,7 +324,7 @@ namespace PlatformerEngine
                             m_CurrentJumpState = ENEMYJUMPSTATE.IDLE;
                             // Unlike the base class, the idle animation does not loop after a
                             // landing.
-                            AllowAnimation(ap, aq, false);
+                            AllowAnimation(m_Sequence, m_SequenceTiming, false);
                         }
 
 

@@ -4,11 +4,8 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 using LevelLibrary;
 using FarseerGames.FarseerPhysics;
-using FarseerGames.FarseerPhysics.Mathematics;
 using FarseerGames.FarseerPhysics.Factories;
-using FarseerGames.FarseerPhysics.Dynamics.Joints;
 using FarseerGames.FarseerPhysics.Collisions;
-using SpriteSystem;
 
 namespace PlatformerEngine
 {
@@ -288,8 +285,8 @@ namespace PlatformerEngine
             // Category 20 marks springs for collision filtering.
             m_Geom.CollisionCategories = CollisionCategory.Cat20;
             m_Player = inPlayer;
-            AnimationSequence = inSequence;
-            AnimationTiming = inTiming;
+            m_Sequence = inSequence;
+            m_SequenceTiming = inTiming;
             
             // The level position without the spring offset. Every update rebuilds the world
             // position from it, so it must stay the un-offset position.
@@ -318,8 +315,8 @@ namespace PlatformerEngine
         {
             m_Geom.CollisionCategories = CollisionCategory.Cat20;
             m_Player = inPlayer;
-            AnimationSequence = inSequence;
-            AnimationTiming = inTiming;
+            m_Sequence = inSequence;
+            m_SequenceTiming = inTiming;
 
             m_OriginalPos = inWPosition;
 
@@ -384,7 +381,7 @@ namespace PlatformerEngine
             if (m_IsActivated && !m_Triggered && !m_IsReloading)
             {
                 m_Triggered = true;
-                AllowAnimation(AnimationSequence, AnimationTiming, false);
+                AllowAnimation(m_Sequence, m_SequenceTiming, false);
                 // The spring animation spans frames two grid cells tall, so the manager must be
                 // told to treat it that way.
                 m_OBM.IsMultiFrameAnimationForByTwoGridSize = true;

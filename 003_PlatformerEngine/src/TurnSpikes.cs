@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Media;
 using FarseerGames.FarseerPhysics;
 using FarseerGames.FarseerPhysics.Collisions;
 using FarseerGames.FarseerPhysics.Factories;
-using FarseerGames.FarseerPhysics.Mathematics;
 
 namespace PlatformerEngine
 {
@@ -38,8 +37,8 @@ namespace PlatformerEngine
             // gave this geometry.
             m_Geom.CollisionCategories = CollisionCategory.Cat23;
 
-            mSequence = inSequence;
-            mTiming = inTiming;
+            m_Sequence = inSequence;
+            m_SequenceTiming = inTiming;
             
             m_HSequence = inHSequence;
             m_HTiming = inHTiming;
@@ -54,8 +53,8 @@ namespace PlatformerEngine
         {
             m_Geom.CollisionCategories = CollisionCategory.Cat23;
 
-            mSequence = inSequence;
-            mTiming = inTiming;
+            m_Sequence = inSequence;
+            m_SequenceTiming = inTiming;
 
             m_HSequence = inHSequence;
             m_HTiming = inHTiming;
@@ -75,7 +74,7 @@ namespace PlatformerEngine
                     if (m_IsHiding)
                         this.AllowAnimation(m_HSequence, m_HTiming, false);
                     else
-                        this.AllowAnimation(mSequence, mTiming, false);
+                        this.AllowAnimation(m_Sequence, m_SequenceTiming, false);
 
                     m_CurrentDelaytTime = 0;
                 }
@@ -85,9 +84,9 @@ namespace PlatformerEngine
                     {
                         // Subtracts 1 health on every frame of overlap, so damage grows with the
                         // time spent touching and with the frame rate.
-                        if (m_Geom.Collide(m_Camera.PlayerTwo.Geom) == true) m_Camera.PlayerTwo.Health -= 1f;
+                        if (m_Geom.Collide(m_Camera.PlayerTwo.Geom) == true) m_Camera.PlayerTwo.Health -= 1;
                     }
-                    if (m_Geom.Collide(m_Camera.Player.Geom) == true) m_Camera.Player.Health -= 1f;
+                    if (m_Geom.Collide(m_Camera.Player.Geom) == true) m_Camera.Player.Health -= 1;
                 }
             }
             return base.Update(gameTime);

@@ -87,13 +87,13 @@ namespace PlatformerEngine
             m_Speed = inSpeed;
             m_CurrentSpeed = m_Speed;
             m_OriginalPos = inWPosition;
-            ap = inAnimationSequence;
-            aq =inAnimationTiming;
+            m_Sequence = inAnimationSequence;
+            m_SequenceTiming =inAnimationTiming;
             m_FallSequence = inFAnimationSequence;
             m_FallSequenceTiming = inFAnimationTiming;
             m_JumpSequence = inJAnimationSequence;
             m_JumpSequenceTiming = inJAnimationTiming;
-            AllowAnimation(ap, aq, true);
+            AllowAnimation(m_Sequence, m_SequenceTiming, true);
             m_TurnSequence = inTAnimationSequence;
             m_TurnSequenceTiming = inTAnimationTiming;
             m_MaxIdleTime = inMaxIdleTime;
@@ -227,7 +227,7 @@ namespace PlatformerEngine
                             m_OBM.SetPosition(m_WorldPosition);
                             m_CurrentJumpState = ENEMYJUMPSTATE.IDLE;
                             // Restores the animation set up in the constructor.
-                            AllowAnimation(ap, aq, true);
+                            AllowAnimation(m_Sequence, m_SequenceTiming, true);
                             m_IsTurning = false;
                         }
                         break;
@@ -242,14 +242,14 @@ namespace PlatformerEngine
 
             // Visibility uses the world rectangle, so that rectangle must be updated first.
             m_IsVisible=m_Camera.IsObjectRenderable(m_WorldRectangle);
-            // Direction changes once per colliding geom per frame. DEFAULT goes to DOWN and DOWN
+            // Direction changes once per colliding geom per frame. UP goes to DOWN and DOWN
             // goes to UP, while LEFT and RIGHT swap with a sprite flip. Two colliding geoms in one
             // frame swap LEFT and RIGHT twice, which ends where it started.
             foreach (Geom g in inGeoms)
             {
                 if (m_Geom.Collide(g))
                 {
-                    if (m_CurrentDirection == DIRECTION.DEFAULT)
+                    if (m_CurrentDirection == DIRECTION.UP)
                     {
                         m_CurrentDirection = DIRECTION.DOWN;
                     }

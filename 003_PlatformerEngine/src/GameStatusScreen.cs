@@ -140,8 +140,8 @@ namespace PlatformerEngine
             m_TotalScorePos.X = 810;
             m_TotalScorePos.Y = 476;
 
-            m_SmallSpriteFont = m_Game.Content.Load<SpriteFont>("Fonts/micro");
-            m_SpriteFont = m_Game.Content.Load<SpriteFont>("Fonts/micro46");
+            m_SmallSpriteFont = m_Game.Content.Load<SpriteFont>("Fonts/Micro");
+            m_SpriteFont = m_Game.Content.Load<SpriteFont>("Fonts/Micro46");
 
             // Captured here, but Draw reads CutSceneHelper.m_MenuTextureTwo directly.
             m_MenuTextureTwo = CutSceneHelper.m_MenuTextureTwo;

@@ -40,14 +40,22 @@ namespace GameLibraries
 
         public override void Update(GameTime gameTime)
         {
-            m_KeyboardHandler.Update(Keyboard.GetState());
             for (int i = 0; i < ButtonHandler.MaxPlayers; i++)
             {
                 m_ButtonHandler.Update(i, GamePad.GetState(i));
             }
-            m_PreviousMouseState = m_MouseState;
-            m_MouseState = Mouse.GetState();
+            Update(Keyboard.GetState(), Mouse.GetState());
             base.Update(gameTime);
+        }
+
+        /// <summary>
+        /// Takes this frame's keyboard and mouse state, keeping the last frame's.
+        /// </summary>
+        public void Update(KeyboardState keyboardState, MouseState mouseState)
+        {
+            m_KeyboardHandler.Update(keyboardState);
+            m_PreviousMouseState = m_MouseState;
+            m_MouseState = mouseState;
         }
     }
 

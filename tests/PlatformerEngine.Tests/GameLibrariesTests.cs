@@ -12,7 +12,7 @@ namespace PlatformerEngine.Tests
     /// The rules of the game's own library that the game leans on. Runs under xvfb-run with
     /// ALSOFT_DRIVERS=null (a window for the graphics device, a null output for sound).
     /// </summary>
-    public class GameLibrariesTests : IClassFixture<GameLibrariesTests.DeviceGame>
+    public class GameLibrariesTests
     {
         public class DeviceGame : Game
         {
@@ -38,12 +38,8 @@ namespace PlatformerEngine.Tests
             }
         }
 
-        private DeviceGame m_Game;
-
-        public GameLibrariesTests(DeviceGame game)
-        {
-            m_Game = game;
-        }
+        // Never disposed: a disposed Game closes OpenAL for the rest of the process.
+        private static readonly DeviceGame m_Game = new DeviceGame();
 
         [Fact]
         public void KeyPressIsSeenOnceAndItsReleaseOnce()

@@ -198,7 +198,7 @@ namespace PlatformerEngine
 
         private void SomeDebugKeys()
         {
-            // F5 and F7 to F10 work only after Home is pressed while PageUp is held, which sets
+            // F5 to F11 work only after Home is pressed while PageUp is held, which sets
             // VersionNum.showVersion.
             if (VersionNum.showVersion)
             {
@@ -224,6 +224,20 @@ namespace PlatformerEngine
                 {
                     CutSceneHelper.CallCutScene("CutScene/DieWithRisingSpikeNana");
 
+                }
+                // The level editor: F6 switches the running level between play and edit, F11
+                // writes its current section as "<section name>.xml" for the content pipeline.
+                if (m_CurrentMenuScreen == MenuScreen.GAME_SCREEN)
+                {
+                    if (m_IHandler.KeyboardState.WasKeyPressed(Keys.F6))
+                    {
+                        m_GameScreen.ToggleGameMode();
+                    }
+                    if (m_IHandler.KeyboardState.WasKeyPressed(Keys.F11))
+                    {
+                        TerrainSection tTerrain = m_GameScreen.m_TerrainSection;
+                        tTerrain.GetCurrentOM().SaveObstacles(tTerrain.m_LevelData.SectionNames[tTerrain.CurrentIndex]);
+                    }
                 }
             }
             if (m_IHandler.KeyboardState.WasKeyPressed(Keys.Home) &&

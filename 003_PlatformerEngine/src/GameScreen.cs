@@ -230,6 +230,18 @@ namespace PlatformerEngine
         }
 
 
+        /// <summary>
+        /// Switches the running level between play and edit, through the setters a level load
+        /// uses.
+        /// </summary>
+        public void ToggleGameMode()
+        {
+            m_GameMode = (m_GameMode == GameMode.PLAY) ? GameMode.EDIT : GameMode.PLAY;
+            m_TerrainSection.SetCurrentGameMode(m_GameMode);
+            m_Camera.GameMode = m_GameMode;
+            m_PlayerTwo.GameMode = m_GameMode;
+        }
+
         private bool m_GameFinished = false;
         protected GameMode m_GameMode = GameMode.PLAY; // the current game mode we are in
         

@@ -3793,7 +3793,7 @@ namespace PlatformerEngine
 
         #region SetGameMode(ref inGameMode)
         /// <summary>
-        /// All pieces receive the stored field by ref. In EDITMODE every piece is deactivated; in
+        /// All pieces receive the stored field by ref. In EDIT every piece is deactivated; in
         /// any other mode every piece is activated.
         /// </summary>
         public void SetGameMode(ref GameMode inGameMode)

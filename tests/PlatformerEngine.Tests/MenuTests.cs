@@ -41,14 +41,14 @@ namespace PlatformerEngine.Tests
         }
 
         /// <summary>Past "press start" and the controls overlay, on the main list.</summary>
-        static SteppedGame AtMainList(params (string, string)[] files)
+        internal static SteppedGame AtMainList(params (string, string)[] files)
         {
             SteppedGame tGame = Started(files);
             Press(tGame, Keys.J, Keys.J);
             return tGame;
         }
 
-        static void Press(SteppedGame game, params Keys[] keys)
+        internal static void Press(SteppedGame game, params Keys[] keys)
         {
             foreach (Keys tKey in keys)
             {

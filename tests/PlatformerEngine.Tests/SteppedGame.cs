@@ -21,18 +21,27 @@ namespace PlatformerEngine.Tests
         private static readonly TimeSpan s_Frame = TimeSpan.FromTicks(TimeSpan.TicksPerSecond / 60);
         private InputHandler m_Input;
         private TimeSpan m_Total;
-        public readonly string DataFolder;
+        // A field initializer runs before Game1's constructor, which already asks the Steam
+        // stand-in for the leaderboards, so the folder and Steam are ready first, as in RunGame.
+        public readonly string DataFolder = StartSteam();
 
-        public SteppedGame()
+        [System.Runtime.InteropServices.DllImport("libc")]
+        private static extern int setenv(string name, string value, int overwrite);
+
+        private static string StartSteam()
         {
-            DataFolder = Path.Combine(Path.GetTempPath(), "platformer-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(DataFolder);
-            File.WriteAllText(Path.Combine(DataFolder, "leaderboards.txt"),
+            string tFolder = Path.Combine(Path.GetTempPath(), "platformer-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(tFolder);
+            File.WriteAllText(Path.Combine(tFolder, "leaderboards.txt"),
                 "Total Score 1\nTotal Score 2\nTotal Score 3\nTotal Score 4\n");
-            Environment.SetEnvironmentVariable("PLATFORMER_DATA_DIR", DataFolder);
+            Environment.SetEnvironmentVariable("PLATFORMER_DATA_DIR", tFolder);
+            // The native Steam stand-in reads the process environment, which
+            // SetEnvironmentVariable does not change on Linux.
+            setenv("PLATFORMER_DATA_DIR", tFolder, 1);
             TrialHelper.isTrial = false;
             SteamUtils.steamSucess = SteamUtils.init();
             SteamUtils.achievementInit();
+            return tFolder;
         }
 
         /// <summary>Initialize and LoadContent, then the input is given by the test alone.</summary>

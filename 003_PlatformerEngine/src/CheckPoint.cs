@@ -65,9 +65,11 @@ namespace PlatformerEngine
         public void InitCheckPoint()
         {
             // Player two spawns two grid cells to the right of player one, e.g. grid (10, 4) gives
-            // (10, 4) and (12, 4).
-            m_SpawnPointPlayerOne = new SpawnPoint(new Vector2(m_ObstacleData.GridPosition.X, m_ObstacleData.GridPosition.Y));
-            m_SpawnPointPlayerTwo = new SpawnPoint(new Vector2(m_ObstacleData.GridPosition.X + 2, m_ObstacleData.GridPosition.Y));
+            // (10, 4) and (12, 4). The cell is taken from the world position, which, unlike the
+            // saved grid position, counts the rows of the sections above this one.
+            Vector2 tGrid = (m_WorldPosition - new Vector2(m_GridLengths.X, m_GridLengths.Y) * m_GridSize / 2) / m_GridSize;
+            m_SpawnPointPlayerOne = new SpawnPoint(tGrid);
+            m_SpawnPointPlayerTwo = new SpawnPoint(tGrid + new Vector2(2, 0));
         }
         #endregion
         /// <summary>

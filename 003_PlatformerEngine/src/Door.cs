@@ -22,13 +22,15 @@ namespace PlatformerEngine
         protected Player m_Player;
         protected bool m_IsAnimatingDoor = false;
         /// <summary>
-        /// Spawn position is one cell right and two cells below the door's grid position.
+        /// Spawn position is one cell right and two cells below the door's grid position. The cell
+        /// is taken from the world position, which, unlike the saved grid position, counts the
+        /// rows of the sections above this one.
         /// </summary>
         public SpawnPoint SpawnPoint
         {
             get
             {
-                return (new SpawnPoint(new Microsoft.Xna.Framework.Vector2(m_ObstacleData.GridPosition.X + 1, m_ObstacleData.GridPosition.Y + 2)));
+                return (new SpawnPoint((m_WorldPosition - new Microsoft.Xna.Framework.Vector2(m_GridLengths.X, m_GridLengths.Y) * m_GridSize / 2) / m_GridSize + new Microsoft.Xna.Framework.Vector2(1, 2)));
             }
         }
 

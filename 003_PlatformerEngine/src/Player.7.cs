@@ -328,9 +328,9 @@ namespace PlatformerEngine
                 }
             }
 
-            // Uses the same grab steps as the Cat6 and Cat7 cases, but it does not return. The
-            // break stops the search at the first rope the centre point touches, even if no grab
-            // happens.
+            // Uses the same grab steps as the Cat6 and Cat7 cases, and returns after a grab as
+            // they do, so the idle check below does not undo it. The break stops the search at the
+            // first rope the centre point touches when no grab happens.
             for (int i = 0; i < inRopeList.Count; i++)
             {
                 if (inRopeList.ElementAt(i).Collide(m_WorldPosition))
@@ -361,6 +361,7 @@ namespace PlatformerEngine
 
                             ChangeState(PlayerState.climb);
                             ResetFallDistance();
+                            return;
                         }
 
                     }

@@ -1592,13 +1592,13 @@ namespace PlatformerEngine
         public System.Collections.Generic.List<Geom> GetAllObstaclesGeom()
         {
             // The cache is rebuilt when it is empty or when the first manager reports a changed
-            // geom list. Each pass of the loop replaces the list rather than appending, so after
-            // the loop it holds only the last manager's geoms.
+            // geom list. It gathers the geoms of every section, so each section's floors hold.
             if (m_TempGeomList.Count == 0 || m_ObstacleManagerArr[0].IsGeomListChanged())
             {
+                m_TempGeomList = new List<Geom>();
                 for (int i = 0; i < m_ObstacleManagerArr.Count; i++)
                 {
-                    m_TempGeomList = m_ObstacleManagerArr[i].GetGeomList();
+                    m_TempGeomList.AddRange(m_ObstacleManagerArr[i].GetGeomList());
                 }
                 return m_TempGeomList;
             }

@@ -13,10 +13,8 @@ namespace PlatformerEngine.Tests
         [Fact]
         public void AnObstacleAddedInEditModeIsInTheSavedSectionWhichBuildsAndReadsBack()
         {
-            SteppedGame tGame = MenuTests.AtMainList();
-            // New game, skip the opening cutscene, wait out the loading screen: World1Act1 runs.
-            MenuTests.Press(tGame, Keys.S, Keys.J, Keys.J, Keys.J);
-            tGame.Step(400);
+            // A new game in slot 1: World1Act1 runs.
+            SteppedGame tGame = Play.NewGame(1).Game;
             string tFolder = Path.Combine(tGame.DataFolder, "editor");
             Directory.CreateDirectory(tFolder);
             string tWorking = Environment.CurrentDirectory;

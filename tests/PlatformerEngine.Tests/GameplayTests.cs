@@ -18,14 +18,6 @@ namespace PlatformerEngine.Tests
     class Play
     {
         public readonly SteppedGame Game = new SteppedGame().Start();
-
-        /// <summary>The overlay screens are static: a game left behind by another test may
-        /// have left one up, which would hold this game's GameScreen still.</summary>
-        public Play()
-        {
-            PauseScreen.m_IsPauseScreen = PauseScreen.m_IsTutorialScreen = PauseScreen.m_IsControlScreen = false;
-            LoseScreen.m_IsLoseScreen = UnlockScreen.m_IsScreen = SavingScreen.m_IsScreen = false;
-        }
         public GameScreen Screen { get { return (GameScreen)Get(Game, "m_GameScreen"); } }
         public TerrainSection Terrain { get { return Screen.m_TerrainSection; } }
         public Player P { get { return (Player)Get(Screen, "m_Player"); } }

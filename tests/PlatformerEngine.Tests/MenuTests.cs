@@ -14,23 +14,11 @@ namespace PlatformerEngine.Tests
     public class MenuTests
     {
         /// <summary>
-        /// A game as a fresh process starts it (the statics the menus read set back first), with
-        /// the given files in its data folder, stepped past the intro and the load at 3 s.
+        /// A game with the given files in its data folder, stepped past the intro and the load at
+        /// 3 s.
         /// </summary>
         static SteppedGame Started(params (string Name, string Text)[] files)
         {
-            LevelHelper.SaveSlotIndex = 0;
-            VersionNum.showVersion = false;
-            PauseScreen.m_IsPauseScreen = false;
-            LoadingScreen.m_IsScreenShown = false;
-            PlayerControl.ResetToDefault(true);
-            PlayerControl.ResetToDefault(false);
-            // Answers still owed to earlier games, then the board search starts again at board 1.
-            for (int i = 0; i < 20; i++)
-            {
-                SteamUtils.runCallbacks();
-            }
-            typeof(LeaderboardHelper).GetField("count", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
             SteppedGame tGame = new SteppedGame();
             foreach ((string Name, string Text) tFile in files)
             {
@@ -41,14 +29,14 @@ namespace PlatformerEngine.Tests
         }
 
         /// <summary>Past "press start" and the controls overlay, on the main list.</summary>
-        internal static SteppedGame AtMainList(params (string, string)[] files)
+        static SteppedGame AtMainList(params (string, string)[] files)
         {
             SteppedGame tGame = Started(files);
             Press(tGame, Keys.J, Keys.J);
             return tGame;
         }
 
-        internal static void Press(SteppedGame game, params Keys[] keys)
+        static void Press(SteppedGame game, params Keys[] keys)
         {
             foreach (Keys tKey in keys)
             {

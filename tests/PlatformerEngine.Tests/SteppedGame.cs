@@ -29,6 +29,21 @@ namespace PlatformerEngine.Tests
 
         private static string StartSteam()
         {
+            // The game's static classes outlive each game in this process: set back what a fresh
+            // process starts with, so no screen, slot, key or board search is left from another.
+            LevelHelper.SaveSlotIndex = 0;
+            VersionNum.showVersion = false;
+            PauseScreen.m_IsPauseScreen = PauseScreen.m_IsTutorialScreen = PauseScreen.m_IsControlScreen = false;
+            LoseScreen.m_IsLoseScreen = UnlockScreen.m_IsScreen = SavingScreen.m_IsScreen = false;
+            LoadingScreen.m_IsScreenShown = false;
+            PlayerControl.ResetToDefault(true);
+            PlayerControl.ResetToDefault(false);
+            // Answers still owed to earlier games, then the board search starts again at board 1.
+            for (int i = 0; i < 20; i++)
+            {
+                SteamUtils.runCallbacks();
+            }
+            typeof(LeaderboardHelper).GetField("count", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
             string tFolder = Path.Combine(Path.GetTempPath(), "platformer-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(tFolder);
             File.WriteAllText(Path.Combine(tFolder, "leaderboards.txt"),

@@ -65,11 +65,9 @@ namespace PlatformerEngine
         public void InitCheckPoint()
         {
             // Player two spawns two grid cells to the right of player one, e.g. grid (10, 4) gives
-            // (10, 4) and (12, 4). The cell is taken from the world position, which, unlike the
-            // saved grid position, counts the rows of the sections above this one.
-            Vector2 tGrid = (m_WorldPosition - new Vector2(m_GridLengths.X, m_GridLengths.Y) * m_GridSize / 2) / m_GridSize;
-            m_SpawnPointPlayerOne = new SpawnPoint(tGrid);
-            m_SpawnPointPlayerTwo = new SpawnPoint(tGrid + new Vector2(2, 0));
+            // (10, 4) and (12, 4), counted in the whole level.
+            m_SpawnPointPlayerOne = new SpawnPoint(LevelGridPosition);
+            m_SpawnPointPlayerTwo = new SpawnPoint(LevelGridPosition + new Vector2(2, 0));
         }
         #endregion
         /// <summary>

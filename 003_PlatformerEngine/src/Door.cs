@@ -22,15 +22,13 @@ namespace PlatformerEngine
         protected Player m_Player;
         protected bool m_IsAnimatingDoor = false;
         /// <summary>
-        /// Spawn position is one cell right and two cells below the door's grid position. The cell
-        /// is taken from the world position, which, unlike the saved grid position, counts the
-        /// rows of the sections above this one.
+        /// Spawn position is one cell right and two cells below the door's cell in the whole level.
         /// </summary>
         public SpawnPoint SpawnPoint
         {
             get
             {
-                return (new SpawnPoint((m_WorldPosition - new Microsoft.Xna.Framework.Vector2(m_GridLengths.X, m_GridLengths.Y) * m_GridSize / 2) / m_GridSize + new Microsoft.Xna.Framework.Vector2(1, 2)));
+                return (new SpawnPoint(LevelGridPosition + new Microsoft.Xna.Framework.Vector2(1, 2)));
             }
         }
 

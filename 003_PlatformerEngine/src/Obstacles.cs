@@ -593,6 +593,15 @@ namespace PlatformerEngine
             Refresh();
         }
 
+        /// <summary>
+        /// The grid cell of the piece in the whole level, taken from the world position: unlike
+        /// the saved grid position, it counts the rows of the sections above this one.
+        /// </summary>
+        protected Vector2 LevelGridPosition
+        {
+            get { return (m_WorldPosition - new Vector2(m_GridLengths.X, m_GridLengths.Y) * m_GridSize / 2) / m_GridSize; }
+        }
+
         protected void MoveOBM(Vector2 inHowMuchToMove)
         {
             m_OBM.MoveOrigin(inHowMuchToMove);

@@ -159,7 +159,7 @@ namespace PlatformerEngine
                     return false;
                 }
 
-                if (!m_IsScreenSelectScreen && m_ChoiceSelected)
+                if (!m_IsMoveList && m_ChoiceSelected && !m_IsScreenSelectScreen)
                 {
                     m_ConfigControlScreen.Update(gameTime);
                 }

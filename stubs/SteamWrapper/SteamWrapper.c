@@ -44,8 +44,6 @@ typedef struct {
 } Pending;
 
 static uint32_t appID;
-static bool achInitialized;
-static int lastResult;        /* EResult of the last leaderboard request: 0 none, 1 OK, 2 fail */
 static FindCallback findCallback;
 static DownloadCallback downloadCallback;
 static Pending pending[MAX_PENDING];
@@ -113,14 +111,7 @@ EXPORT bool steam_init(void) { return true; }
 EXPORT void steam_shutdown(void) {}
 EXPORT bool steam_subscribed(void) { return false; }
 EXPORT uint32_t get_appID(void) { return appID; }
-EXPORT int get_result(void) { return lastResult; }
 EXPORT bool steam_activeConnection(void) { return true; }
-
-EXPORT void gameOverlay(void)
-{
-    printf("SteamWrapper: game overlay requested (no overlay in the stand-in)\n");
-    fflush(stdout);
-}
 
 EXPORT void activateGameOverlayToStore(uint32_t id)
 {
@@ -206,9 +197,8 @@ EXPORT bool steam_deleteFile(const char *fileName)
 
 /* ---- achievements ---- */
 
-EXPORT void ach_init(void) { achInitialized = true; }
+EXPORT void ach_init(void) {}
 EXPORT void ach_cleanup(void) {}
-EXPORT bool ach_isInitialized(void) { return achInitialized; }
 
 EXPORT bool ach_isUnlocked(int32_t index)
 {
@@ -288,14 +278,13 @@ EXPORT void leaderboard_init(FindCallback find, DownloadCallback download)
     downloadCallback = download;
 }
 
-EXPORT void leaderboard_cleanup(void) {}
-
 /* A missing board gets no callback at all. */
 EXPORT void steam_findLeaderboard(const char *name)
 {
     char found[MAX_LINE];
     uint64_t board = name ? findBoard(name, 0, found) : 0;
-    lastResult = board && queue(0, board, found) ? 1 : 2;
+    if (board)
+        queue(0, board, found);
 }
 
 typedef struct {
@@ -344,11 +333,8 @@ EXPORT void steam_uploadLeaderboardScore(uint64_t board, int32_t score)
 {
     char path[4096], name[MAX_LINE];
     Score *all;
-    if (!findBoard(NULL, board, NULL)) {
-        lastResult = 2;
+    if (!findBoard(NULL, board, NULL))
         return;
-    }
-    lastResult = 1;
     snprintf(name, sizeof name, "%s", userName());
     for (char *p = name; *p; p++)
         if (*p == '\n' || *p == '\r')
@@ -373,9 +359,7 @@ EXPORT void steam_uploadLeaderboardScore(uint64_t board, int32_t score)
 /* True when the request was taken; the top 10 arrive later through steam_runCallbacks. */
 EXPORT bool steam_downloadLeaderboardScore(uint64_t board)
 {
-    bool ok = findBoard(NULL, board, NULL) && queue(1, board, NULL);
-    lastResult = ok ? 1 : 2;
-    return ok;
+    return findBoard(NULL, board, NULL) && queue(1, board, NULL);
 }
 
 static int byScore(const void *a, const void *b)

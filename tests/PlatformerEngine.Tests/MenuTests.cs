@@ -161,6 +161,9 @@ namespace PlatformerEngine.Tests
             Assert.False(PauseScreen.m_ControlScreen.IsPlayerSelected);
             Assert.Equal(MenuScreen.HELP_SCREEN, Menu(tGame).CurrentScreen);
             Assert.False(File.Exists(tGame.DataFile("PlayerOneKeyBoard.xml")));
+            // The move list's D and J do not reach the hidden key page, which would clear player two's keys.
+            Assert.Equal(Keys.NumPad2, PlayerControl.PlayerTwoControlStruct.Jump);
+            Assert.Equal(Keys.Left, PlayerControl.PlayerTwoControlStruct.Left);
             tGame.Press(Keys.K);
             Assert.Equal(MenuScreen.MAIN_SCREEN, Menu(tGame).CurrentScreen);
         }

@@ -401,6 +401,7 @@ namespace PlatformerEngine.Tests
             p.Until(() => CutSceneHelper.CurentCutsceneState == CutsceneState.STOPED, 600);
             p.Hold(2);
             Assert.Equal(MenuScreen.END_SCREEN, Play.Get(Play.Get(p.Game, "m_MenuPage"), "m_CurrentScreen"));
+            Assert.Equal(SCREENEFFECTS.NONE, ScreenEffects.m_CurrentScreenEffects);
             Assert.True(SteamUtils.achievementIsUnlocked((int)SteamUtils.EAchievements.COMPLETE_TOBE));
         }
 

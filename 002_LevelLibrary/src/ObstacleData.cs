@@ -38,7 +38,7 @@ namespace LevelLibrary
         private Vector2 m_VectorOffset;
 
         /// <summary>
-        /// Holds the grid dimensions, set only by the TexturePositionHelper setter; its getter
+        /// Holds the grid dimensions, set by InitTexturePositionArray and the TexturePositionHelper setter; its getter
         /// relies on it.
         /// </summary>
         [ContentSerializerIgnore]
@@ -321,11 +321,12 @@ namespace LevelLibrary
         }
 
         /// <summary>
-        /// Sizes the grid but does not change the size the helper getter reports.
+        /// Sizes the grid and the size the helper getter reports.
         /// </summary>
         public void InitTexturePositionArray(int x, int y)
         {
             m_TexturePosition = new Vector2[x, y];
+            m_ArraySize = new Vector2((float)x, (float)y);
         }
 
         public void InitAnimationTimingSequence(int x)

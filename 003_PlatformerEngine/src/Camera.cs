@@ -443,6 +443,8 @@ namespace PlatformerEngine
 					
 					m_WorldPosition.Y -= offset;
 
+					m_RenderRectangle.X = (int)m_WorldPosition.X - (int)(m_RenderArea.X / 2);
+					m_RenderRectangle.Y = (int)m_WorldPosition.Y - (int)(m_RenderArea.Y / 2);
 					m_CameraMoved = true;
 				}
 				else
@@ -482,9 +484,9 @@ namespace PlatformerEngine
 
 		private bool IsCameraAtMaximumX()
 		{
-			// The camera counts as at its right limit once the centre reaches half of
+			// The camera counts as at its right limit once the right edge of the view reaches
 			// MovementMaximums.X.
-			if (m_WorldPosition.X >= (m_MovementMaximums.X / 2))
+			if (m_WorldPosition.X >= (m_MovementMaximums.X - m_ScreenArea.X) + m_CenterVector.X)
 			{
 				return true;
 			}
@@ -548,7 +550,7 @@ namespace PlatformerEngine
 					m_IsGoingOutOfScreenMinX = true;
 				}
 			}
-			else if (m_TargetObject.WorldPosition.X >= (m_RenderRectangle.Width - m_CameraFollowOffsetX))
+			else if (m_TargetObject.WorldPosition.X >= (m_RenderRectangle.Right - m_CameraFollowOffsetX))
 			{
 				if (IsCameraAtMaximumX())
 				{
@@ -576,7 +578,7 @@ namespace PlatformerEngine
 					m_IsGoingOutOfScreenMinY = true;
 				}
 			}
-			else if (m_TargetObject.WorldPosition.Y >= (m_RenderRectangle.Height - m_CameraFollowOffsetY))
+			else if (m_TargetObject.WorldPosition.Y >= (m_RenderRectangle.Bottom - m_CameraFollowOffsetY))
 			{
 				if (IsCameraAtMaximumY())
 				{

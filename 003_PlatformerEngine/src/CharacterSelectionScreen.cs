@@ -41,7 +41,8 @@ namespace PlatformerEngine
             m_ShouldGoBack = false;
             m_TwoPlayers = false; // false = 1 player
             m_PlayerChoiceHighLightRect.X = 0;
-            m_PlayerChoiceHighlightPosition.Y = 372;
+            m_PlayerChoiceHighlightPosition.Y = m_BackgroundPosition.Y + 260;
+            m_PlayerRect.X = 0;
             m_IsRecogSecondPlayer = false;
         }
 

@@ -282,6 +282,10 @@ namespace PlatformerEngine
             {
                 return false;
             }
+            if (PlayerControl.PlayerOneControlStruct.Pause == inKey)
+            {
+                return false;
+            }
 
             if (PlayerControl.PlayerTwoControlStruct.Up == inKey)
             {
@@ -308,6 +312,10 @@ namespace PlatformerEngine
                 return false;
             }
             if (PlayerControl.PlayerTwoControlStruct.UseItem == inKey)
+            {
+                return false;
+            }
+            if (PlayerControl.PlayerTwoControlStruct.Pause == inKey)
             {
                 return false;
             }
@@ -1172,10 +1180,11 @@ namespace PlatformerEngine
                         }
                         if (m_WasEnterKeyPressed)
                         {
-                            // The J press arms m_WasEnterKeyPressed, and picking starts on the
-                            // later release of J. This stops the same press from being read as the
-                            // first binding.
-                            if (m_IHandler.KeyboardState.HasReleasedKey(Keys.J))
+                            // A J or Run press arms m_WasEnterKeyPressed, and picking starts once
+                            // that key or button is let go. Waiting for the release stops the same
+                            // press from being read as the first binding.
+                            if (m_IHandler.KeyboardState.HasReleasedKey(Keys.J) || (!m_IHandler.KeyboardState.IsKeyDown(Keys.J) &&
+                                PlayerControl.IsGamePadKeyReleased("Run", true) && PlayerControl.IsGamePadKeyReleased("Run", false)))
                             {
                                 if (!m_IsPickingKey)
                                 {

@@ -135,9 +135,9 @@ namespace PlatformerEngine.Tests
         {
             SteppedGame tGame = AtMainList();
             // Options, key configuration, then J starts picking: pause, up, left, right, down,
-            // run, jump, item.
+            // run, jump, item. The second P is refused, as P is already pause.
             Press(tGame, Keys.S, Keys.S, Keys.S, Keys.S, Keys.J, Keys.J, Keys.J);
-            Press(tGame, Keys.P, Keys.I, Keys.U, Keys.O, Keys.Y, Keys.H, Keys.G, Keys.F);
+            Press(tGame, Keys.P, Keys.P, Keys.I, Keys.U, Keys.O, Keys.Y, Keys.H, Keys.G, Keys.F);
             string[] tNames = { "PlayerOneKeyBoard.xml", "PlayerTwoKeyBoard.xml", "PlayerOneGamePad.xml", "PlayerTwoGamePad.xml" };
             Assert.Contains("<Run>H</Run>", File.ReadAllText(tGame.DataFile(tNames[0])));
 

@@ -193,6 +193,7 @@ namespace PlatformerEngine
             {
                 m_CurrentGateState = GATESTATES.CLOSING;
             }
+            m_CurrentTime = 0;
             m_Triggered = true;
         }
 
@@ -232,8 +233,8 @@ namespace PlatformerEngine
             base.Move(inHowMuchToMove);
 
             // After any reposition the rest point is re-based, so later slams start from the new
-            // spot rather than snapping back.
-            m_OriginalPos = m_WorldPosition.Y;
+            // spot rather than snapping back; a slam in progress keeps its offset from that spot.
+            m_OriginalPos = m_WorldPosition.Y + m_CurrentGateOffset;
 
             m_OriginalPosOfGate = m_WorldPosition;
         }

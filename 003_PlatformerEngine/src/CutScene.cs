@@ -89,6 +89,10 @@ namespace PlatformerEngine
         public static void RemoveCutScene(string inCutSceneName)
         {
             m_CutScenes[inCutSceneName] = null;
+            if (inCutSceneName == m_CurrentCutSceneName)
+            {
+                CurentCutsceneState = CutsceneState.STOPED;
+            }
         }
 
         public static void StopCurrentScene()

@@ -173,6 +173,7 @@ namespace PlatformerEngine
                         // The partner comes along only if it has continues left and is not dead.
                         if (m_Player.ContinuesLeft >= 0 && !m_Player.PlayerIsDead)
                         {
+                            tempCurrentPlayerSpawnPoint = m_Player.CurrentSpawnPoint;
                             m_Player.CurrentSpawnPoint = m_PairedDoor.SpawnPoint;
 
                             m_Player.ChangeToIdle();

@@ -502,15 +502,21 @@ namespace PlatformerEngine.Tests
             Assert.Equal(288, p.Ob(gate).WorldPosition.Y);
         }
 
-        [Fact]
-        public void DoorSendsThePlayerToTheOtherDoor()
+        [Theory]
+        [InlineData(1)]
+        [InlineData(3)]
+        public void DoorSendsThePlayerToTheOtherDoor(int slot)
         {
-            Play p = Play.Level("World1Act2");
+            Play p = Play.Level("World1Act2", slot);
+            SpawnPoint partnerSpawn = slot == 3 ? p.P2.CurrentSpawnPoint : null;
             p.Put(800, 448);
             p.Press(Keys.S, 0);
             Assert.Equal("door", p.State);
             p.Until(() => p.P.WorldPosition.X == 1216, 120);
             p.Until(() => p.State == "idle", 60);
+            // The partner comes along and keeps its own spawn point.
+            if (slot == 3)
+                Assert.Same(partnerSpawn, p.P2.CurrentSpawnPoint);
         }
 
         [Fact]

@@ -174,8 +174,8 @@ namespace PlatformerEngine
         public override void Move(Vector2 inHowMuchToMove)
         {
             base.Move(inHowMuchToMove);
-            m_OriginalPos = m_WorldPosition.Y;
-            m_OriginalPosOfGate = m_WorldPosition;
+            m_OriginalPos = m_WorldPosition.Y + m_CurrentGateOffset;
+            m_OriginalPosOfGate = new Vector2(m_WorldPosition.X, m_OriginalPos);
         }
         public override void MoveTo(Vector2 inNewPoint, Vector2 inPosition)
         {

@@ -29,6 +29,7 @@ namespace PlatformerEngine
         {
             m_ItemList = inItemList;
             m_IsPlayerOne = isInPlayerOne;
+            m_Dictionary = new Dictionary<string, InventoryItem>();
         }
 
         /// <summary>

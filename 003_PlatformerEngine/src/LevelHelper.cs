@@ -740,6 +740,7 @@ namespace PlatformerEngine
         public static void SaveLevel( StorageDevice Device )
         {
             m_GameSaveRequested = false;
+            device = Device;
             StorageContainer container
                 = device.OpenContainer("VerticalAdventures" + SaveSlotIndex);
             string filePath;
@@ -804,6 +805,7 @@ namespace PlatformerEngine
         public static void DeleteCurrentSaveSlot(StorageDevice Device)
         {
             m_DeleteSaveSlotRequested = false;
+            device = Device;
             string filePath;
             StorageContainer container;
             if (SaveSlotIndex == 1)
@@ -888,11 +890,12 @@ namespace PlatformerEngine
         }
 
         /// <summary>
-        /// This device version reads slots through the device field rather than the Device
-        /// parameter, so the field must already be set before the call.
+        /// This device version reads slots through the device field, set from the Device
+        /// parameter.
         /// </summary>
         public static void CheckForAvailableSlots(StorageDevice Device)
         {
+            device = Device;
             m_FirstSlotEmpty = false;
             m_SecondSlotEmpty = false;
             m_ThirdSlotEmpty = false;
@@ -1257,11 +1260,12 @@ namespace PlatformerEngine
 
         /// <summary>
         /// As with LoadLevel, the list is cleared first because entries are appended. The container
-        /// comes from the device field rather than the Device parameter.
+        /// comes from the device field, set from the Device parameter.
         /// </summary>
         public static void LoadLevel( StorageDevice Device )
         {
             m_AllLevelInformation.Clear();
+            device = Device;
             StorageContainer container
                     = device.OpenContainer("VerticalAdventures" + SaveSlotIndex);
             string worldAndLevel = Path.Combine(container.Path, "World1Act1.xml");

@@ -678,24 +678,26 @@ namespace PlatformerEngine
                             this.m_CurrentScreen = MenuScreen.CONFIRMEXIT_SCREEN;
                             PauseScreen.SoundManager.Play("negative");
                         }
-                        if (m_IHandler.ButtonHandler.WasButtonPressed(0, GameLibraries.InputHandler.ButtonType.MoveUpButton))
+                        bool wasUpHandled = m_IHandler.ButtonHandler.WasButtonPressed(0, GameLibraries.InputHandler.ButtonType.MoveUpButton);
+                        if (wasUpHandled)
                         {
                             ToggleNextScreenPointer(true, false);
                         }
-                        if (m_IHandler.ButtonHandler.WasButtonPressed(0, GameLibraries.InputHandler.ButtonType.MoveDownButton))
+                        bool wasDownHandled = m_IHandler.ButtonHandler.WasButtonPressed(0, GameLibraries.InputHandler.ButtonType.MoveDownButton);
+                        if (wasDownHandled)
                         {
                             ToggleNextScreenPointer(false, false);
                         }
                         // Keyboard and game-pad directions are checked alongside the input
-                        // handler's buttons, so one press can be seen by more than one check and
-                        // move the selection twice.
-                        if (m_IHandler.KeyboardState.WasKeyPressed(Keys.W) || m_IHandler.KeyboardState.WasKeyPressed(Keys.Up) ||
-                            m_IHandler.KeyboardState.WasKeyPressed(Keys.Up) || PlayerControl.WasGamePadKeyPress("Up", true) || PlayerControl.WasGamePadKeyPress("Up", false))
+                        // handler's buttons, and only count when the handler did not already
+                        // move the selection in that direction this frame.
+                        if (!wasUpHandled && (m_IHandler.KeyboardState.WasKeyPressed(Keys.W) || m_IHandler.KeyboardState.WasKeyPressed(Keys.Up) ||
+                            m_IHandler.KeyboardState.WasKeyPressed(Keys.Up) || PlayerControl.WasGamePadKeyPress("Up", true) || PlayerControl.WasGamePadKeyPress("Up", false)))
                         {
                             ToggleNextScreenPointer(true, false);
                         }
-                        if (m_IHandler.KeyboardState.WasKeyPressed(Keys.S) || m_IHandler.KeyboardState.WasKeyPressed(Keys.Down) ||
-                            PlayerControl.WasGamePadKeyPress("Down", true) || PlayerControl.WasGamePadKeyPress("Down", false))
+                        if (!wasDownHandled && (m_IHandler.KeyboardState.WasKeyPressed(Keys.S) || m_IHandler.KeyboardState.WasKeyPressed(Keys.Down) ||
+                            PlayerControl.WasGamePadKeyPress("Down", true) || PlayerControl.WasGamePadKeyPress("Down", false)))
                         {
                             ToggleNextScreenPointer(false, false);
                         }

@@ -108,7 +108,7 @@ namespace PlatformerEngine
                 m_CurrentMiniGameResult = MINIGAMERESULT.VERYGOOD;
                 m_TextureRectForText = new Rectangle(0, 60, 74, 16);
             }
-            else if ((m_CurrentOffset > 104) && (m_CurrentOffset < 128))
+            else if ((m_CurrentOffset >= 104) && (m_CurrentOffset < 128))
             {
                 m_CurrentMiniGameResult = MINIGAMERESULT.GOOD;
                 m_TextureRectForText = new Rectangle(0, 76, 54, 16);

@@ -316,8 +316,8 @@ namespace PlatformerEngine
 
                     m_CurrentMoveList = MoveList.INVITE;
 
-                    // INVITE is 11, so 11 - 11 gives row 0 of the second column.
-                    m_MovesBoxRect.Y = 302 * ((int)MoveList.INVITE - 11);
+                    // INVITE is 11, so 11 - 1 gives row 10 of the second column, Y = 3020.
+                    m_MovesBoxRect.Y = 302 * ((int)MoveList.INVITE - 1);
                     m_MovesBoxRect.X = 590;
 			 		break;
 				case (int)MoveList.COOPGRAB:
@@ -332,9 +332,9 @@ namespace PlatformerEngine
 
                     m_CurrentMoveList = MoveList.DOUBLEJUMP;
 
-                    // DOUBLEJUMP is 13, so 13 - 10 gives row 3, Y = 906, in the second column.
-                    m_MovesBoxRect.Y = 302 * ((int)MoveList.DOUBLEJUMP - 10);
-                    m_MovesBoxRect.X = 590;
+                    // DOUBLEJUMP is 13, so 13 - 13 gives row 0, Y = 0, in the third column.
+                    m_MovesBoxRect.Y = 302 * ((int)MoveList.DOUBLEJUMP - 13);
+                    m_MovesBoxRect.X = 590 * 2;
 			 		break;
 
 				default:
@@ -412,6 +412,7 @@ namespace PlatformerEngine
             //580x160
             m_MovesBoxPosition.X = 580.0f;
             m_MovesBoxPosition.Y = 160.0f;
+            m_ImageRect = new Rectangle(0, 0, 590, 302);
             m_ChoiceSelected = false;
         }
 
@@ -849,12 +850,13 @@ namespace PlatformerEngine
                 // Draw the next image the player needs to see for the upgrade
 				if (m_Index < 4)
 				{
-					m_CountTime += gameTime.ElapsedGameTime.Seconds;
-					// When the timer reaches 3 it is reset and nothing is drawn that call, but
-					// m_Index still advances below.
+					m_CountTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
+					// When the timer reaches 3 it is reset, m_Index advances to the next frame
+					// and nothing is drawn that call.
 					if (m_CountTime >= 3.0f)
 					{
 						m_CountTime = 0.0f;
+						m_Index++;
 					}
 					else
 					{
@@ -864,9 +866,8 @@ namespace PlatformerEngine
                         m_ImageRect.Y = 0;
 						m_SpriteBatch.Draw(m_AnimatedBox, m_MovesBoxPosition, m_ImageRect, Color.White, 0.0f, Vector2.Zero, 1f, SpriteEffects.None, 1f);
 					}
-                    // m_Index advances once per Draw call, not per second, so the four frames pass
-                    // in four draws. After that only the final image is drawn.
-                    m_Index++;
+                    // m_Index advances only when the timer expires, so each of the four frames
+                    // shows for three seconds. After that only the final image is drawn.
 				}
                 // This is reached only after m_Index has passed through 0 to 3, and only while a
                 // tutorial choice is set. ClearTutorial clears both.

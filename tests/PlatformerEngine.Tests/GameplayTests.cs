@@ -607,6 +607,12 @@ namespace PlatformerEngine.Tests
             p.Put(1120, 448);
             p.Press(Keys.S);
             Assert.True(PauseScreen.m_IsTutorialScreen);
+            // Each of the four pictures of the move shows for three seconds.
+            object tMoves = Play.Get(PauseScreen.m_ControlScreen, "m_MoveListScreen");
+            p.Hold(60);
+            Assert.Equal(0, (int)Play.Get(tMoves, "m_Index"));
+            p.Hold(150);
+            Assert.Equal(1, (int)Play.Get(tMoves, "m_Index"));
             p.Press(Keys.K);
             Assert.False(PauseScreen.m_IsPauseScreen);
         }

@@ -195,13 +195,13 @@ namespace PlatformerEngine
         {
             if (!m_Hide)
             {
-                // Pixel row of the tile on the combined sheet. Rows above 2048 come from the
+                // Pixel row of the tile on the combined sheet. Rows from 2048 on come from the
                 // second texture.
                 int LocationY = (int)(m_SpriteGridIndex.Y * m_GridSize.Y);
 
-                // Exactly 2048 still counts as the first page. For example, index Y 70 with
+                // Exactly 2048 is the top of the second page. For example, index Y 70 with
                 // 32-pixel tiles gives 2240, which becomes Y 192 on page two.
-                if (LocationY > 2048)
+                if (LocationY >= 2048)
                 {
                     // This overwrites the source rectangle's Y, but it is recomputed from the
                     // index on every draw, so repeated draws give the same result.

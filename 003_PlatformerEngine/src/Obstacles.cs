@@ -93,9 +93,9 @@ namespace PlatformerEngine
         {
             get
             {
-                // The getter reads the block manager's depth rather than m_CurrentDrawDepth or the
-                // saved data, so the value just set need not come back.
-                return m_OBM.DepthLevel;
+                // The getter reads the saved data, which the setter and SwitchDepthLevel keep
+                // current.
+                return m_ObstacleData.DepthLevel;
             }
             set
             {

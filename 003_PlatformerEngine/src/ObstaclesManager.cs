@@ -1476,14 +1476,9 @@ namespace PlatformerEngine
                 AddRotateTileSpikeObstacle(obstacleData.GridCount, obstacleData.Rect, obstacleData.GridPosition,
                     obstacleData.TexturePosition[0, 0], obstacleData.VectorOffset, obstacleData);
 
-                // The tile just added is the last of its type. Its instance name is the type name
-                // plus (count - 1).
-                string numOfThisObstacle = obstacleData.ObstacleName + (GetObstacleNamesListGivenType(obstacleData.ObstacleName).Count() - 1);
-
-                Obstacles o = GetObstacleGivenName(numOfThisObstacle);
+                // The tile just added is the last entry in m_ObstaclesList.
+                Obstacles o = m_ObstaclesList[m_ObstaclesList.Count - 1];
                 RotateTileSpike rt = (RotateTileSpike)o;
-
-                string newSpikeName;
 
                 // Side 0: the spike goes one cell above the tile.
                 if (obstacleData.AnimationTimingSequence[0] == 1)
@@ -1502,10 +1497,9 @@ namespace PlatformerEngine
                     tempObstacleData.Rect = new Rectangle(0, 0, (int)tempObstacleData.RectangleSizes.X, (int)tempObstacleData.RectangleSizes.Y);
                     AddTurnSpikesObstacle(tempObstacleData.GridCount, tempObstacleData.Rect, tempObstacleData.GridPosition,
                         tempObstacleData.TexturePosition[0, 0], tempObstacleData.VectorOffset, tempObstacleData);
-                    // Found again by name because the Add... methods do not return the piece. The
-                    // newest TurnSpikeObstacle is the one just created.
-                    newSpikeName = "TurnSpikeObstacle" + (GetObstacleNamesListGivenType("TurnSpikeObstacle").Count() - 1);
-                    rt.AddSpike(GetObstacleGivenName(newSpikeName), 0);
+                    // The Add... methods do not return the piece, so the spike just created is
+                    // taken from the end of m_ObstaclesList.
+                    rt.AddSpike(m_ObstaclesList[m_ObstaclesList.Count - 1], 0);
                 }
 
                 // Side 1: the spike goes one cell to the right.
@@ -1521,8 +1515,7 @@ namespace PlatformerEngine
                     tempObstacleData.Rect = new Rectangle(0, 0, (int)tempObstacleData.RectangleSizes.X, (int)tempObstacleData.RectangleSizes.Y);
                     AddTurnSpikesObstacle(tempObstacleData.GridCount, tempObstacleData.Rect, tempObstacleData.GridPosition,
                         tempObstacleData.TexturePosition[0, 0], tempObstacleData.VectorOffset, tempObstacleData);
-                    newSpikeName = "TurnSpikeObstacle" + (GetObstacleNamesListGivenType("TurnSpikeObstacle").Count() - 1);
-                    rt.AddSpike(GetObstacleGivenName(newSpikeName), 1);
+                    rt.AddSpike(m_ObstaclesList[m_ObstaclesList.Count - 1], 1);
                 }
 
                 // Side 2: the spike goes one cell below.
@@ -1538,8 +1531,7 @@ namespace PlatformerEngine
                     tempObstacleData.Rect = new Rectangle(0, 0, (int)tempObstacleData.RectangleSizes.X, (int)tempObstacleData.RectangleSizes.Y);
                     AddTurnSpikesObstacle(tempObstacleData.GridCount, tempObstacleData.Rect, tempObstacleData.GridPosition,
                         tempObstacleData.TexturePosition[0, 0], tempObstacleData.VectorOffset, tempObstacleData);
-                    newSpikeName = "TurnSpikeObstacle" + (GetObstacleNamesListGivenType("TurnSpikeObstacle").Count() - 1);
-                    rt.AddSpike(GetObstacleGivenName(newSpikeName), 2);
+                    rt.AddSpike(m_ObstaclesList[m_ObstaclesList.Count - 1], 2);
                 }
 
                 // Side 3: the spike goes one cell to the left.
@@ -1555,8 +1547,7 @@ namespace PlatformerEngine
                     tempObstacleData.Rect = new Rectangle(0, 0, (int)tempObstacleData.RectangleSizes.X, (int)tempObstacleData.RectangleSizes.Y);
                     AddTurnSpikesObstacle(tempObstacleData.GridCount, tempObstacleData.Rect, tempObstacleData.GridPosition,
                         tempObstacleData.TexturePosition[0, 0], tempObstacleData.VectorOffset, tempObstacleData);
-                    newSpikeName = "TurnSpikeObstacle" + (GetObstacleNamesListGivenType("TurnSpikeObstacle").Count() - 1);
-                    rt.AddSpike(GetObstacleGivenName(newSpikeName), 3);
+                    rt.AddSpike(m_ObstaclesList[m_ObstaclesList.Count - 1], 3);
                 }
                 // Called after all four sides are checked, so the tile starts with its full set of
                 // spikes.
@@ -4094,14 +4085,13 @@ namespace PlatformerEngine
         {
             if (m_CurrentAddMode == AddMode.OVERLAY)
             {
-                // This reads the overlay list before the emptiness check below, so the overlay
-                // list must be non-empty here.
-                if (inHowMuchToMove.X == -1)
+                // The shrink checks read the overlay list only when it is non-empty.
+                if (inHowMuchToMove.X == -1 && m_OverlaysList.Count != 0)
                 {
                     if (m_OverlaysList[m_CurrentIndexForOverlay].ObstacleData.GridCount.X == 1)
                     { return; }
                 }
-                if (inHowMuchToMove.Y == -1)
+                if (inHowMuchToMove.Y == -1 && m_OverlaysList.Count != 0)
                 {
                     if (m_OverlaysList[m_CurrentIndexForOverlay].ObstacleData.GridCount.Y == 1)
                     { return; }
@@ -4336,8 +4326,8 @@ namespace PlatformerEngine
         #region ClearUnusedObstacles()
         /// <summary>
         /// Deletes and removes obstacles that are no longer active. The survivors are collected
-        /// first, so the list is not changed while it is being walked. The obstacle selection index
-        /// is not adjusted here.
+        /// first, so the list is not changed while it is being walked. Afterwards the obstacle
+        /// selection index is pulled back inside the list.
         /// </summary>
         public void ClearUnusedObstacles()
         {
@@ -4354,6 +4344,12 @@ namespace PlatformerEngine
             {
                 m_tempListOfObstacles[i].Delete();
                 m_ObstaclesList.Remove(m_tempListOfObstacles[i]);
+                m_ObstaclesEnvironmentList.Remove(m_tempListOfObstacles[i]);
+            }
+
+            if (m_CurrentIndex >= m_ObstaclesList.Count)
+            {
+                m_CurrentIndex = Math.Max(0, m_ObstaclesList.Count - 1);
             }
 
 
@@ -4699,8 +4695,7 @@ namespace PlatformerEngine
 
         #region ClearAllObstacles()
         /// <summary>
-        /// Deletes every piece before clearing the lists. m_ObstaclesEnvironmentList, m_MaxPoints
-        /// and the selection indexes are not reset.
+        /// Deletes every piece before clearing the lists. m_MaxPoints is not reset.
         /// </summary>
         public void ClearAllObstacles()
         {
@@ -4728,7 +4723,12 @@ namespace PlatformerEngine
             m_OverlaysList.Clear();
             m_CollectiblesList.Clear();
             m_EnemyList.Clear();
+            m_ObstaclesEnvironmentList.Clear();
             m_AllObstacleData.Clear();
+            m_CurrentIndex = 0;
+            m_CurrentIndexForOverlay = 0;
+            m_CurrentIndexForCollectibles = 0;
+            m_CurrentIndexForEnemies = 0;
         }
         #endregion
 

@@ -823,7 +823,7 @@ namespace PlatformerEngine
                                     // "Cat11" marks thin ledges. Grabbing one sets Y to exactly
                                     // the ledge body's Y using the same two-step shift.
                                     case "Cat11":
-                                        if (playerIsOnTightLedge)
+                                        if (!playerIsOnTightLedge)
                                         {
                                             tightLedgeGeom = geomList.ElementAt(i);
                                             tightLedgePosition = geomList.ElementAt(i).Body.Position;
@@ -2002,7 +2002,7 @@ namespace PlatformerEngine
                                     ChangeState(PlayerState.wallslide);
                                     m_CurrentJumpDelayTime = 0;
                                     ResetFallDistance();
-                                    break;
+                                    return;
                                 }
                                 playerPosition.X = 0;
                                 floorHit = true;

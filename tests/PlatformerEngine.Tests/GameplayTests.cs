@@ -184,6 +184,12 @@ namespace PlatformerEngine.Tests
             p.Press(Keys.K, 10);
             Assert.Equal("wallJumpJump", p.State);
             p.Until(() => p.State == "wallslide" && p.P.WorldPosition.X > 90, 60, () => new[] { Keys.D });
+            // A wall run, running into the wall, ends in a wall slide.
+            p.Put(300, 672);
+            p.Hold(20, Keys.A, Keys.J);
+            p.Until(() => p.State == "wallrun", 60, () => new[] { Keys.A, Keys.J, Keys.K });
+            p.Until(() => p.State != "wallrun", 120, () => new[] { Keys.A, Keys.J, Keys.K });
+            Assert.Equal("wallslide", p.State);
         }
 
         [Fact]

@@ -302,7 +302,7 @@ namespace PlatformerEngine
 
             //Restart player idle animation loop after returning to the ground
             if (playerPosition.X == 0 && currentPlayerState != PlayerState.idle &&
-            currentPlayerState != PlayerState.turn)
+            currentPlayerState != PlayerState.turn && playerIsClimbing == false)
             {
                 ChangeState(PlayerState.idle);
                 playerInAir = false;

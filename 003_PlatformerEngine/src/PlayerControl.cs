@@ -269,7 +269,7 @@ namespace PlatformerEngine
                     PreviousButtonStatesPlayerTwo["Left"] = CurrentButtonStatesPlayerTwo["Left"];
                     PreviousButtonStatesPlayerTwo["Right"] = CurrentButtonStatesPlayerTwo["Right"];
 
-                    CurrentButtonStates["Pause"] = PlayerTwoGamePad.Buttons.List[PlayerTwoControlStructGamePad.Pause - 1];
+                    CurrentButtonStatesPlayerTwo["Pause"] = PlayerTwoGamePad.Buttons.List[PlayerTwoControlStructGamePad.Pause - 1];
                     CurrentButtonStatesPlayerTwo["Jump"] = PlayerTwoGamePad.Buttons.List[PlayerTwoControlStructGamePad.Jump - 1];
                     CurrentButtonStatesPlayerTwo["UseItem"] = PlayerTwoGamePad.Buttons.List[PlayerTwoControlStructGamePad.UseItem - 1];
                     CurrentButtonStatesPlayerTwo["Run"] = PlayerTwoGamePad.Buttons.List[PlayerTwoControlStructGamePad.Run - 1];

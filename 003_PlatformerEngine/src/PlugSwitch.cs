@@ -131,7 +131,7 @@ namespace PlatformerEngine
                 else
                 {
                     // A moving player one still collides (true) but cannot use the switch.
-                    if (!m_Camera.Player.PlayerIsIdle())
+                    if (geom2 != m_Camera.Player.Geom || !m_Camera.Player.PlayerIsIdle())
                         return true;
                     if (m_IHandler.KeyboardState.WasKeyPressed(PlayerControl.PlayerOneControlStruct.Down) || PlayerControl.WasGamePadKeyPress("Down", true))
                     {

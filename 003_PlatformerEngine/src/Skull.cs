@@ -60,7 +60,7 @@ namespace PlatformerEngine
         protected bool m_ReadyToJump = false;
 
         /// <summary>
-        /// This is recomputed from player distance on every Update by CheckToActivate.
+        /// This is recomputed from player distance by CheckToActivate on every Update while idle.
         /// </summary>
         protected bool m_IsEnemyActive;
 
@@ -119,9 +119,10 @@ namespace PlatformerEngine
 
         public void CheckToActivate()
         {
-            // The flag is cleared before each check, so it only reflects the players' current
-            // positions.
-            m_IsEnemyActive = false;
+            // The flag is cleared before each check while idle, so it then reflects the players'
+            // current positions. A jump in progress keeps the skull active until it lands.
+            if (m_CurrentJumpState == ENEMYJUMPSTATE.IDLE)
+                m_IsEnemyActive = false;
             if (!m_IsEnemyActive)
             {
                 if (m_Camera.IsTwoPlayer)

@@ -676,6 +676,18 @@ namespace PlatformerEngine.Tests
             if (fromAbove == "bounce")
                 Assert.Equal(hp, p.P.Health);
         }
+
+        [Fact]
+        public void SkullLandsWhenThePlayerLeavesDuringItsJump()
+        {
+            Play p = Play.Level("World1Act3");
+            Obstacles skull = p.Ob("Skull");
+            float y = skull.WorldPosition.Y;
+            p.Put(skull.WorldPosition.X - 150, y + 8, null, 0);
+            p.Until(() => Play.Get(skull, "m_CurrentJumpState").ToString() == "JUMPED", 600);
+            p.Put(224, 1184, null, 0);
+            p.Until(() => Play.Get(skull, "m_CurrentJumpState").ToString() == "IDLE" && skull.WorldPosition.Y == y, 200);
+        }
     }
 
     /// <summary>Rules the jobs rest on where sections are stacked: the levels after World1Act1

@@ -351,6 +351,7 @@ namespace PlatformerEngine
             base.Resize(inGridCount, inRectangle);
 
             m_OriginalPos = m_WorldPosition;
+            m_OriginalPos.Y -= m_CurrentOffsetY;
         }
 
         /// <summary>

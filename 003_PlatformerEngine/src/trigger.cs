@@ -167,9 +167,11 @@ namespace PlatformerEngine
                         inSpriteTextureP1, 
                         inSpriteTextureP2)
         {
-            // Every constructor starts from an empty list, so AddDoor and TriggerDoors work before
+            // Every constructor starts from a new list, so AddDoor and TriggerDoors work before
             // any door is linked.
             m_ListOfDoors = new List<Obstacles>();
+            if (inListOfDoors != null)
+                m_ListOfDoors.AddRange(inListOfDoors);
         }
         public Switch(Game inGame,
                            ref Camera inCamera,
@@ -196,6 +198,8 @@ namespace PlatformerEngine
                         inSpriteTextureP2)
         {
             m_ListOfDoors = new List<Obstacles>();
+            if (inListOfDoors != null)
+                m_ListOfDoors.Add(inListOfDoors);
         }
 
         public Switch(Game inGame,
@@ -221,6 +225,8 @@ namespace PlatformerEngine
                         inSpriteTextureP2)
         {
             m_ListOfDoors = new List<Obstacles>();
+            if (inListOfDoors != null)
+                m_ListOfDoors.AddRange(inListOfDoors);
         }
         public Switch(Game inGame,
                            ref Camera inCamera,
@@ -245,6 +251,8 @@ namespace PlatformerEngine
                         inSpriteTextureP2)
         {
             m_ListOfDoors = new List<Obstacles>();
+            if (inListOfDoors != null)
+                m_ListOfDoors.Add(inListOfDoors);
         }
 
         public Switch(Game inGame,

@@ -114,7 +114,7 @@ namespace PlatformerEngine
         public override void Move(Vector2 inHowMuchToMove)
         {
             base.Move(inHowMuchToMove);
-            m_OriginalPos = m_WorldPosition;
+            m_OriginalPos = m_WorldPosition + m_CurrentOffset;
         }
         public override void MoveTo(Vector2 inNewPoint, Vector2 inPosition)
         {

@@ -142,9 +142,12 @@ namespace PlatformerEngine
                     }
                     else
                     {
-                        // In single-player mode any contact bounces the main player, even if geom2
-                        // is not the player's geometry.
-                        m_Player.BubbleJump();
+                        // In single-player mode only a contact from the main player's geometry
+                        // bounces the player.
+                        if (geom2 == m_Player.Geom)
+                        {
+                            m_Player.BubbleJump();
+                        }
                     }
 
                     m_CurrentReloadTime = 0;

@@ -164,7 +164,7 @@ namespace PlatformerEngine
             if (m_GameMode == GameMode.PLAY)
             {
                 // Despite its name, this flag means "do not consume". It is set when health is
-                // already at max or when AddItem returns true.
+                // already at max, when AddItem returns true, or when no player made the contact.
                 bool addItemToInventoryIsFail = false;
                 if (!m_IsAnimatingCollected)
                 {
@@ -208,6 +208,10 @@ namespace PlatformerEngine
                         {
                             addItemToInventoryIsFail = m_Camera.PlayerTwo.Inventory.AddItem(m_InventoryItem, m_Camera.IsTwoPlayer);
                         }
+                    }
+                    else
+                    {
+                        addItemToInventoryIsFail = true;
                     }
                     // The achievement checks run on every hit before pickup state is decided,
                     // including rejected ones and hits from non-player geoms.

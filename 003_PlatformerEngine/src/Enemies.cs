@@ -224,7 +224,7 @@ namespace PlatformerEngine
                 {
                     if (geom2 == m_Camera.PlayerTwo.Geom)
                         m_Camera.PlayerTwo.Health -= 1;
-                    else
+                    else if (geom2 == m_Camera.Player.Geom)
                         m_Camera.Player.Health -= 1;
                 }
                 else
@@ -362,7 +362,7 @@ namespace PlatformerEngine
                             }
                         }
                     }
-                    else
+                    else if (geom2 == m_Camera.Player.Geom)
                     {
                         AllowAnimation(m_UnconciousSequence, m_UnconciousTiming, false);
                         m_CurrentHitPoint--;

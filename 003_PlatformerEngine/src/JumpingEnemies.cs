@@ -341,9 +341,9 @@ namespace PlatformerEngine
                             }
 
                         }
-                        else
+                        else if (geom2 == m_Camera.Player.Geom)
                         {
-                            // Any geom other than player two counts as player one here.
+                            // Player one bounces on any stomp from above.
                             PauseScreen.SoundManager.Play("hit");
                             m_Camera.Player.BubbleJump();
                             return true;
@@ -375,7 +375,7 @@ namespace PlatformerEngine
                 {
                     m_Camera.PlayerTwo.Health -= 1;
                 }
-                else
+                else if (geom2 == m_Camera.Player.Geom)
                 {
                     m_Camera.Player.Health -= 1;
                 }

@@ -217,7 +217,7 @@ namespace PlatformerEngine
         {
             if (!m_AnimatingDeath)
             {
-                if (!m_AnimatingDeath)
+                if (geom2 == m_Player.Geom || (m_Camera.IsTwoPlayer && geom2 == m_Camera.PlayerTwo.Geom))
                 {
                     m_AnimatingDeath = true;
                 }

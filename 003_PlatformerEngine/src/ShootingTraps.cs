@@ -291,7 +291,7 @@ namespace PlatformerEngine
                 m_CurrentTime = 0;
 
                 //shoot if triggered (meaning player has moved within the certain location)
-                if (m_IsTriggered && m_GameMode == GameMode.PLAY)
+                if (m_IsActivated && m_IsTriggered && m_GameMode == GameMode.PLAY)
                 {
                     // Plays the firing animation once, without looping, along with the shot.
                     AllowAnimation(this.m_Sequence, this.m_SequenceTiming, false);

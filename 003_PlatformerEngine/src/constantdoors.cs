@@ -274,8 +274,8 @@ namespace PlatformerEngine
         }
 
         /// <summary>
-        /// Each call takes 1 health. In two-player mode geom2 is only compared with player two, and
-        /// any other geom takes health from player one. In one-player mode only player one's own
+        /// Each call takes 1 health. In two-player mode geom2 is compared with each player's geom,
+        /// and only the matching player is hurt. In one-player mode only player one's own
         /// geom is hurt.
         /// </summary>
         public override bool OnCollision(Geom geom1, Geom geom2, ContactList contactList)
@@ -286,7 +286,7 @@ namespace PlatformerEngine
                 {
                     m_Camera.PlayerTwo.Health -= 1;
                 }
-                else
+                else if (geom2 == m_Camera.Player.Geom)
                 {
                     m_Camera.Player.Health -= 1;
                 }

@@ -8,7 +8,7 @@ using Xunit;
 namespace PlatformerEngine.Tests
 {
     /// <summary>
-    /// Each menu job of issue 9, driven from the keyboard through the real Game1 (default keys:
+    /// Each menu job, driven from the keyboard through the real Game1 (default keys:
     /// W/S/A/D move, J accept, K back).
     /// </summary>
     public class MenuTests

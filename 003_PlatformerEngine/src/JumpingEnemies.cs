@@ -219,7 +219,7 @@ namespace PlatformerEngine
 
                     // Gravity is applied before the offset, so the frame that brings speed to 0 or
                     // below moves nothing and only switches to FALLING.
-                    m_CurrentSpeed += (float)(float)gameTime.ElapsedGameTime.TotalMilliseconds * m_GravityForce;
+                    m_CurrentSpeed += (float)gameTime.ElapsedGameTime.TotalMilliseconds * m_GravityForce;
 
                     if (m_CurrentSpeed <= 0)
                     {
@@ -230,7 +230,7 @@ namespace PlatformerEngine
 
                     else
                     {
-                        m_CurrentOffset.Y += (float)(float)gameTime.ElapsedGameTime.TotalMilliseconds * m_CurrentSpeed;
+                        m_CurrentOffset.Y += (float)gameTime.ElapsedGameTime.TotalMilliseconds * m_CurrentSpeed;
                         // Screen Y grows downward, so height is subtracted.
                         m_WorldPosition.Y = m_OriginalPos.Y - m_CurrentOffset.Y;
                         m_OBM.SetPosition(m_WorldPosition);
@@ -239,8 +239,8 @@ namespace PlatformerEngine
 
                 else if (m_CurrentJumpState == ENEMYJUMPSTATE.FALLING)
                 {
-                    m_CurrentSpeed += (float)(float)gameTime.ElapsedGameTime.TotalMilliseconds * m_GravityForce;
-                    m_CurrentOffset.Y += (float)(float)gameTime.ElapsedGameTime.TotalMilliseconds * m_CurrentSpeed;
+                    m_CurrentSpeed += (float)gameTime.ElapsedGameTime.TotalMilliseconds * m_GravityForce;
+                    m_CurrentOffset.Y += (float)gameTime.ElapsedGameTime.TotalMilliseconds * m_CurrentSpeed;
                     m_WorldPosition.Y = m_OriginalPos.Y - m_CurrentOffset.Y;
                     m_OBM.SetPosition(m_WorldPosition);
 

@@ -293,7 +293,7 @@ namespace PlatformerEngine
                             AllowAnimation(m_FallSequence, m_FallSequenceTiming, true);
                         }
 
-                        m_CurrentSpeed += (float)(float)gameTime.ElapsedGameTime.TotalMilliseconds * m_GravityForce;
+                        m_CurrentSpeed += (float)gameTime.ElapsedGameTime.TotalMilliseconds * m_GravityForce;
 
                         if (m_CurrentSpeed <= 0)
                         {
@@ -303,7 +303,7 @@ namespace PlatformerEngine
 
                         else
                         {
-                            m_CurrentOffset.Y += (float)(float)gameTime.ElapsedGameTime.TotalMilliseconds * m_CurrentSpeed;
+                            m_CurrentOffset.Y += (float)gameTime.ElapsedGameTime.TotalMilliseconds * m_CurrentSpeed;
                             m_WorldPosition.Y = m_OriginalPos.Y - m_CurrentOffset.Y;
                             m_OBM.SetPosition(m_WorldPosition);                          
                         }
@@ -311,8 +311,8 @@ namespace PlatformerEngine
 
                     else if (m_CurrentJumpState == ENEMYJUMPSTATE.FALLING)
                     {
-                        m_CurrentSpeed += (float)(float)gameTime.ElapsedGameTime.TotalMilliseconds * m_GravityForce;
-                        m_CurrentOffset.Y += (float)(float)gameTime.ElapsedGameTime.TotalMilliseconds * m_CurrentSpeed;
+                        m_CurrentSpeed += (float)gameTime.ElapsedGameTime.TotalMilliseconds * m_GravityForce;
+                        m_CurrentOffset.Y += (float)gameTime.ElapsedGameTime.TotalMilliseconds * m_CurrentSpeed;
                         m_WorldPosition.Y = m_OriginalPos.Y - m_CurrentOffset.Y;
                         m_OBM.SetPosition(m_WorldPosition);
 

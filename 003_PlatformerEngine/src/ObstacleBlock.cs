@@ -201,11 +201,11 @@ namespace PlatformerEngine
 
                 // Exactly 2048 is the top of the second page. For example, index Y 70 with
                 // 32-pixel tiles gives 2240, which becomes Y 192 on page two.
-                if (LocationY >= 2048)
+                if (LocationY >= Game1.MAX_SPRITESHEET_SIZE)
                 {
                     // This overwrites the source rectangle's Y, but it is recomputed from the
                     // index on every draw, so repeated draws give the same result.
-                    m_SpriteSheetRectangle.Y = LocationY - 2048;
+                    m_SpriteSheetRectangle.Y = LocationY - Game1.MAX_SPRITESHEET_SIZE;
 
                     // A selected block is tinted red. Otherwise it is drawn untinted.
                     if (m_Selected)

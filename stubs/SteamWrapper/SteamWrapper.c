@@ -1,6 +1,6 @@
 /*
  * Stands in for the Steam client library: the native SteamWrapper that
- * 003_PlatformerEngine/src/SteamUtils.cs calls through DllImport("SteamWrapper").
+ * PlatformerEngine/src/SteamUtils.cs calls through DllImport("SteamWrapper").
  *
  * Everything is kept in one local data folder: $PLATFORMER_DATA_DIR, or $HOME/.platformer
  * when that is unset or empty (created when needed).

@@ -32,8 +32,8 @@ namespace PlatformerEngine.Tests
             string tDir = Path.Combine(Path.GetTempPath(), "mgcb-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(tDir);
             string tResponse = "/outputDir:" + tDir + "/out\n/intermediateDir:" + tDir + "/obj\n/platform:DesktopGL\n"
-                + "/reference:" + RepoRoot + "/004_LevelLoadPipeLine/bin/LevelLoadPipeLine.dll\n"
-                + "/reference:" + RepoRoot + "/001_CutscenePipeline/bin/CutscenePipeline.dll\n"
+                + "/reference:" + RepoRoot + "/LevelLoadPipeLine/bin/LevelLoadPipeLine.dll\n"
+                + "/reference:" + RepoRoot + "/CutscenePipeline/bin/CutscenePipeline.dll\n"
                 + "/importer:XmlImporter\n/processor:PassThroughProcessor\n";
             foreach (string tFile in xmlFiles)
             {

@@ -806,6 +806,8 @@ namespace PlatformerEngine
                 m_RopeForFinishRope.Delete();
             }
             m_LavaTriggered = false;
+            m_TimeTakenToCompleteStage = 0;
+            m_TimeTakenToEscape = 0;
             HideGUI = false;
             m_Camera.Reset();
             m_MiniGameManager.Reset();

@@ -358,8 +358,11 @@ namespace PlatformerEngine.Tests
             p.Until(() => p.State == "finishgrab", 120, () => new[] { Keys.D });
             p.Until(() => SavingScreen.m_IsScreen, 200);
             int left = p.Terrain.CurrentGameTime;
+            double stageTime = (double)Play.Get(p.Terrain, "m_TimeTakenToCompleteStage");
             p.Press(Keys.J, 0);
             p.Until(() => p.Terrain.m_LevelData.LevelName == "World1Act2", 200);
+            Assert.True((double)Play.Get(p.Terrain, "m_TimeTakenToCompleteStage") < stageTime);
+            Assert.Equal(0.0, (double)Play.Get(p.Terrain, "m_TimeTakenToEscape"));
             p.Until(() => LoadingScreen.m_IsScreenShown, 10);
             Assert.Contains("<m_TimeFinished>" + left + "<", File.ReadAllText(p.Game.DataFile("SaveSlot1World1Act1.xml")));
             Assert.Contains("<m_ActIndex>2<", File.ReadAllText(p.Game.DataFile("SaveSlot1CurrentPlayerInformation.xml")));

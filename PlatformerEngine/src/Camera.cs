@@ -1049,7 +1049,6 @@ namespace PlatformerEngine
             {
                 if (m_PlayerTwo.HasObjectMoved())
                 {
-                    m_CurrentOffset = Vector2.Zero;
                     m_CameraMoved = false;
                     // Player one is treated as on screen while dead.
                     bool isFirstPlayerInScreen = true;
@@ -1065,14 +1064,14 @@ namespace PlatformerEngine
                             if (!isFirstPlayerInScreen && m_CurrentDirectionOfPlayerForY == DIRECTION.UP)
                             {
                                 m_Offset.Y += m_PlayerTwo.OffsetMoved.Y;
-                                m_CurrentOffset.Y = m_PlayerTwo.OffsetMoved.Y;
+                                m_CurrentOffset.Y += m_PlayerTwo.OffsetMoved.Y;
                                 m_WorldPosition.Y += m_PlayerTwo.OffsetMoved.Y;
                                 m_CameraMoved = true;
                             }
                             else if (isFirstPlayerInScreen)
                             {
                                 m_Offset.Y += m_PlayerTwo.OffsetMoved.Y;
-                                m_CurrentOffset.Y = m_PlayerTwo.OffsetMoved.Y;
+                                m_CurrentOffset.Y += m_PlayerTwo.OffsetMoved.Y;
                                 m_WorldPosition.Y += m_PlayerTwo.OffsetMoved.Y;
                                 m_CameraMoved = true;
                             }
@@ -1080,7 +1079,7 @@ namespace PlatformerEngine
                         else
                         {
                             m_Offset.Y += m_PlayerTwo.OffsetMoved.Y;
-                            m_CurrentOffset.Y = m_PlayerTwo.OffsetMoved.Y;
+                            m_CurrentOffset.Y += m_PlayerTwo.OffsetMoved.Y;
                             m_WorldPosition.Y += m_PlayerTwo.OffsetMoved.Y;
                             m_CameraMoved = true;
                         }
@@ -1092,14 +1091,14 @@ namespace PlatformerEngine
                             if (!isFirstPlayerInScreen && m_CurrentDirectionOfPlayerForY == DIRECTION.DOWN)
                             {
                                 m_Offset.Y += m_PlayerTwo.OffsetMoved.Y;
-                                m_CurrentOffset.Y = m_PlayerTwo.OffsetMoved.Y;
+                                m_CurrentOffset.Y += m_PlayerTwo.OffsetMoved.Y;
                                 m_WorldPosition.Y += m_PlayerTwo.OffsetMoved.Y;
                                 m_CameraMoved = true;
                             }
                             else if (isFirstPlayerInScreen)
                             {
                                 m_Offset.Y += m_PlayerTwo.OffsetMoved.Y;
-                                m_CurrentOffset.Y = m_PlayerTwo.OffsetMoved.Y;
+                                m_CurrentOffset.Y += m_PlayerTwo.OffsetMoved.Y;
                                 m_WorldPosition.Y += m_PlayerTwo.OffsetMoved.Y;
                                 m_CameraMoved = true;
                             }
@@ -1107,7 +1106,7 @@ namespace PlatformerEngine
                         else
                         {
                             m_Offset.Y += m_PlayerTwo.OffsetMoved.Y;
-                            m_CurrentOffset.Y = m_PlayerTwo.OffsetMoved.Y;
+                            m_CurrentOffset.Y += m_PlayerTwo.OffsetMoved.Y;
                             m_WorldPosition.Y += m_PlayerTwo.OffsetMoved.Y;
                             m_CameraMoved = true;
                         }
@@ -1120,14 +1119,14 @@ namespace PlatformerEngine
                             if (!isFirstPlayerInScreen && m_CurrentDirectionOfPlayerForX == DIRECTION.LEFT)
                             {
                                 m_Offset.X += m_PlayerTwo.OffsetMoved.X;
-                                m_CurrentOffset.X = m_PlayerTwo.OffsetMoved.X;
+                                m_CurrentOffset.X += m_PlayerTwo.OffsetMoved.X;
                                 m_WorldPosition.X += m_PlayerTwo.OffsetMoved.X;
                                 m_CameraMoved = true;
                             }
                             else if (isFirstPlayerInScreen)
                             {
                                 m_Offset.X += m_PlayerTwo.OffsetMoved.X;
-                                m_CurrentOffset.X = m_PlayerTwo.OffsetMoved.X;
+                                m_CurrentOffset.X += m_PlayerTwo.OffsetMoved.X;
                                 m_WorldPosition.X += m_PlayerTwo.OffsetMoved.X;
                                 m_CameraMoved = true;
                             }
@@ -1135,7 +1134,7 @@ namespace PlatformerEngine
                         else
                         {
                             m_Offset.X += m_PlayerTwo.OffsetMoved.X;
-                            m_CurrentOffset.X = m_PlayerTwo.OffsetMoved.X;
+                            m_CurrentOffset.X += m_PlayerTwo.OffsetMoved.X;
                             m_WorldPosition.X += m_PlayerTwo.OffsetMoved.X;
                             m_CameraMoved = true;
                         }
@@ -1147,14 +1146,14 @@ namespace PlatformerEngine
                             if (!isFirstPlayerInScreen && m_CurrentDirectionOfPlayerForX == DIRECTION.RIGHT)
                             {
                                 m_Offset.X += m_PlayerTwo.OffsetMoved.X;
-                                m_CurrentOffset.X = m_PlayerTwo.OffsetMoved.X;
+                                m_CurrentOffset.X += m_PlayerTwo.OffsetMoved.X;
                                 m_WorldPosition.X += m_PlayerTwo.OffsetMoved.X;
                                 m_CameraMoved = true;
                             }
                             else if (isFirstPlayerInScreen)
                             {
                                 m_Offset.X += m_PlayerTwo.OffsetMoved.X;
-                                m_CurrentOffset.X = m_PlayerTwo.OffsetMoved.X;
+                                m_CurrentOffset.X += m_PlayerTwo.OffsetMoved.X;
                                 m_WorldPosition.X += m_PlayerTwo.OffsetMoved.X;
                                 m_CameraMoved = true;
                             }
@@ -1162,7 +1161,7 @@ namespace PlatformerEngine
                         else
                         {
                             m_Offset.X += m_PlayerTwo.OffsetMoved.X;
-                            m_CurrentOffset.X = m_PlayerTwo.OffsetMoved.X;
+                            m_CurrentOffset.X += m_PlayerTwo.OffsetMoved.X;
                             m_WorldPosition.X += m_PlayerTwo.OffsetMoved.X;
                             m_CameraMoved = true;
                         }
@@ -1309,6 +1308,8 @@ namespace PlatformerEngine
             {
                 // Player one is followed first and player two second. When both push the camera,
                 // the moves add up, and CameraMoved ends up holding the result of the last call.
+                // CurrentOffset starts at zero here so that it holds both moves of this frame.
+                m_CurrentOffset = Vector2.Zero;
                 UpdateFollow(inGameTime, true);
                     UpdateFollow(inGameTime, false);
             }

@@ -446,7 +446,15 @@ namespace PlatformerEngine.Tests
             Camera camera = (Camera)Play.Get(p.Screen, "m_Camera");
             Assert.Same(p.P2, camera.PlayerTwo);
             Assert.Equal(0, camera.Offset.Y);
-            p.Until(() => p.State == "idle" && Play.State2(p.P2) == "idle", 1500);
+            // Both descend on balloons, and CurrentOffset holds each frame's camera move.
+            float y = 0;
+            p.Until(() => p.State == "idle" && Play.State2(p.P2) == "idle", 1500, () =>
+            {
+                if (camera.Offset.Y != y)
+                    Assert.Equal(camera.Offset.Y - y, camera.CurrentOffset.Y, 3);
+                y = camera.Offset.Y;
+                return new Keys[0];
+            });
             Assert.Equal(48, camera.Offset.Y, 0);
             float x1 = p.P.WorldPosition.X, x2 = p.P2.WorldPosition.X;
             p.Hold(20, Keys.D, Keys.Left);
